@@ -1,0 +1,78 @@
+using UnityEngine;
+
+public class PlayBlockContainer : MonoBehaviour
+{
+    public int turnOnDoorCount { get; private set; }
+
+    private PlayBlock[] _arrBlock;
+
+    private Transform _transfrom;
+    
+    public void Create(UnityEngine.Object doorPref, int gateIndex)
+    {
+        _transfrom = transform;
+        // Each gate has two stacked blocks, placed 0.6 apart starting at y = -0.1.
+        _arrBlock = new PlayBlock[2];
+
+        Vector3 vec3Pos = new Vector3(0f, -0.1f, 0f);
+        Vector3 vec3Scale = new Vector3(1f, 0.2f, 1f);
+
+        for(int i = 0; i < 2; ++i)
+        {
+            Transform blockTrans = (Instantiate(doorPref) as GameObject).transform;
+            blockTrans.parent = _transfrom;
+            blockTrans.localPosition = vec3Pos;
+            blockTrans.localScale = vec3Scale;
+            PlayBlock block = blockTrans.GetComponent<PlayBlock>();
+            _arrBlock[i] = block;
+            block.Create(this, gateIndex);
+            vec3Pos.y -= 0.6f;
+        }
+
+        Init();
+    }
+        
+
+    public void Init()
+    {
+        for (int i = 0; i < _arrBlock.Length; ++i)
+        {
+            _arrBlock[i].Init();
+        }
+
+        turnOnDoorCount = 0;
+    }    
+
+    /// <summary>
+    /// Blocks are switched on in index order, up to 2, and switched off in reverse order.
+    /// </summary>
+    public bool TurnOn()
+    {                
+        if(turnOnDoorCount == 2) 
+        {
+            return false;
+        }
+
+        if (!_arrBlock[turnOnDoorCount].TurnOn())
+        {            
+            return false;
+        }
+
+        ++turnOnDoorCount;
+
+        return true;
+    }
+
+    public void TurnOff()
+    {        
+        if(turnOnDoorCount <= 0)
+        {            
+            Debug.Log("Error! turnOnDoorCount is " + turnOnDoorCount);
+            return;
+        }
+
+        // Turns off the most recently switched-on block.
+        --turnOnDoorCount;
+        _arrBlock[turnOnDoorCount].Init();
+    }
+}

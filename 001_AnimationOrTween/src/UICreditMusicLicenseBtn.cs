@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Opens the music license page in the system browser.
+/// </summary>
+public class UICreditMusicLicenseBtn : MonoBehaviour {
+
+	public UICreditMusicLicenseBtn()
+	{
+	}
+
+	void OnClick()
+	{
+		Application.OpenURL("http://creativecommons.org/licenses/by/3.0/");
+	}
+}

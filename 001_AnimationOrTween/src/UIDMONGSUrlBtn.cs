@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Opens the studio web page in the system browser.
+/// </summary>
+public class UIDMONGSUrlBtn : MonoBehaviour {
+
+	public UIDMONGSUrlBtn()
+	{
+	}
+
+	void OnClick()
+	{
+		Application.OpenURL("http://www.zalnovex.example");
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
+public class UIGradeInfoPanel : MonoBehaviour {
+
+	public UIGradeInfoPanel()
+	{
+	}
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

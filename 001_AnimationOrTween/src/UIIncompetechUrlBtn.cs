@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Opens the music source site in the system browser.
+/// </summary>
+public class UIIncompetechUrlBtn : MonoBehaviour {
+
+	public UIIncompetechUrlBtn()
+	{
+	}
+
+	void OnClick()
+	{
+		Application.OpenURL("http://www.incompetech.com");
+	}
+}

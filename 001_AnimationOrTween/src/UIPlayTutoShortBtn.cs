@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UIPlayTutoShortBtn : MonoBehaviour {
+
+    void OnClick() {
+        UITutoShortPanel.Instance.Show();
+    }
+}
