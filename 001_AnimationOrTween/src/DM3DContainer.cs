@@ -83,7 +83,7 @@ public class DM3DContainer : MonoBehaviour
 
 		// Quality NORMAL and below loads "<atlas>Material_low". Higher quality loads
 		// "<atlas>Material". Both branches load "<atlas>Material_special".
-		if(DMQualityManager.Instance.gameQuality <= QualityDefine.NORMAL)
+		if(DMQualityManager.Instance.gameQuality <= DMGameQuality.Med)
 		{
 			strBuilder.Length = 0;
 			strBuilder.AppendFormat("{0}Material_low", fallingObjHomeTPAtlasPath);
@@ -108,7 +108,7 @@ public class DM3DContainer : MonoBehaviour
 		strBuilder.AppendFormat("TexturePacker/FallingObjPlay{0}", DMGameManager.textureDef.ToString());
 		fallingObjPlayTPAtlasPath = strBuilder.ToString();
 
-		if(DMQualityManager.Instance.gameQuality <= QualityDefine.NORMAL)
+		if(DMQualityManager.Instance.gameQuality <= DMGameQuality.Med)
 		{
 			strBuilder.Length = 0;
 			strBuilder.AppendFormat("{0}Material_low", fallingObjPlayTPAtlasPath);
@@ -267,7 +267,7 @@ public class DM3DContainer : MonoBehaviour
 	/// </summary>
 	IEnumerator EnumCreatePS()
 	{
-		if(DMQualityManager.Instance.gameQuality > QualityDefine.LOW)
+		if(DMQualityManager.Instance.gameQuality > DMGameQuality.Low)
 		{
 			_arrCollisionPS = new ParticleSystem[CollisionPSCount];
 			UnityEngine.Object fallingObjCollisionPS_APref = Resources.Load("Prefab/PS/FallingObjCollisionA");
@@ -288,7 +288,7 @@ public class DM3DContainer : MonoBehaviour
 				yield return null;
 			}
 			
-			if(DMQualityManager.Instance.gameQuality > QualityDefine.NORMAL)
+			if(DMQualityManager.Instance.gameQuality > DMGameQuality.Med)
 			{
 				Transform homeDustPSTrans = ((GameObject)Instantiate(Resources.Load("Prefab/PS/HomeDustPS"))).transform;
 				homeDustPSTrans.parent = _transform;

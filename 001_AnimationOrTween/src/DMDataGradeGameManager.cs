@@ -96,7 +96,7 @@ public class DMDataGradeGameManager : MonoBehaviour
                                                             keyContinue,
                                                             lItemData.Count,
                                                             "GradeGameContinueTitle",
-                                                            "GradeGameContinueTitle",
+                                                            "GradeGameContinueDesc",
                                                             itemLevel,
                                                             progressCount,
                                                             todayAddedCount,

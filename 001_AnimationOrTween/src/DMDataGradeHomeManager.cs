@@ -39,7 +39,7 @@ public class DMDataGradeHomeManager : MonoBehaviour
         // The daily count uses plain PlayerPrefs under "g" + key + "tac", not the obscured store.
         sb.AppendFormat("g{0}tac", keyObjPop);
         int todayAddedCount;
-        if (DMDataGradeManager.Instance.isNewDay)
+        if (!DMDataGradeManager.Instance.isNewDay)
         {
             todayAddedCount = PlayerPrefs.GetInt(sb.ToString(), 0);
         }
@@ -89,7 +89,7 @@ public class DMDataGradeHomeManager : MonoBehaviour
         itemLevel = ObscuredPrefs.GetInt(sb.ToString(), 0);
         sb.Length = 0;
         sb.AppendFormat("g{0}tac", keySNSPost);
-        if (DMDataGradeManager.Instance.isNewDay)
+        if (!DMDataGradeManager.Instance.isNewDay)
         {
             todayAddedCount = PlayerPrefs.GetInt(sb.ToString(), 0);
         }
@@ -135,7 +135,7 @@ public class DMDataGradeHomeManager : MonoBehaviour
         itemLevel = ObscuredPrefs.GetInt(sb.ToString(), 0);
         sb.Length = 0;
         sb.AppendFormat("g{0}tac", keyCheckLeaderboard);
-        if (DMDataGradeManager.Instance.isNewDay)
+        if (!DMDataGradeManager.Instance.isNewDay)
         {
             todayAddedCount = PlayerPrefs.GetInt(sb.ToString(), 0);
         }

@@ -77,17 +77,22 @@ public class DMDataGradeManager : MonoBehaviour
         // 기준 경험치 합 배열 생성
         arrStandardItemExpSum = new int[11];
 
-        int expSum = 0;
+        int standardExpSum = 0;
         // Cumulative sum of floor(i·√i): the entries begin 0, 1, 3, 8, 16, 27.
         for (int i = 0; i < arrStandardItemExpSum.Length; i++)
         {
-            expSum += (int)(i * Mathf.Sqrt(i));
-            arrStandardItemExpSum[i] = expSum;
+            standardExpSum += (int)(i * Mathf.Sqrt(i));
+            arrStandardItemExpSum[i] = standardExpSum;
         }
 
 
         // Reset before the categories add their pending reward counts.
         rewardNoticeHomeCount = rewardNoticePlayCount = rewardNoticeGameCount = 0;
+
+        // The daily caps start again on a new day; the day is saved with the daily counts.
+        string today = System.DateTime.Today.ToString("yyyyMMdd");
+        isNewDay = PlayerPrefs.GetString("gday", string.Empty) != today;
+        PlayerPrefs.SetString("gday", today);
 
         expSum = 0;
 
@@ -187,7 +192,7 @@ public class DMDataGradeManager : MonoBehaviour
     {
         int conditionIndex = 0;
 
-        for (DMGradeSumType gradeItemType = DMGradeSumType.Silver; gradeItemType <= DMGradeSumType.Radiant; gradeItemType++)
+        for (DMGradeSumType gradeItemType = DMGradeSumType.Silver; gradeItemType <= DMGradeSumType.Count; gradeItemType++)
         {
             // The first threshold of a grade sits at grade × 3; the loop stops at the first grade
             // whose start is not yet reached.

@@ -108,9 +108,9 @@ public class DMGameManager : MonoBehaviour
 		if ( !pauseStatus && !isPaused )
 		{
 			if (gameSceneState == DMGameSceneState.Play &&
-			    UIGamePausePanel.Instance != null && !UIGamePausePanel.Instance.isShown)
+			    UIPausePanel.Instance != null && !UIPausePanel.Instance.isShown)
 			{
-				UIGamePausePanel.Instance.Show();
+				UIPausePanel.Instance.Show();
 			}
 			else
 			{
@@ -222,9 +222,9 @@ public class DMGameManager : MonoBehaviour
 			{
 				DMUIExitPanel.Instance.Hide(); 
 			}
-			else if (UIGamePausePanel.Instance.isShown)
+			else if (UIPausePanel.Instance.isShown)
 			{
-				UIGamePausePanel.Instance.Hide(); 
+				UIPausePanel.Instance.Hide(); 
 			}
 			else
 			{
@@ -266,7 +266,7 @@ public class DMGameManager : MonoBehaviour
 					}
 					else
 					{
-						UIGamePausePanel.Instance.Show();
+						UIPausePanel.Instance.Show();
 					}
 					break;
 				}

@@ -112,6 +112,10 @@ public class DMIAPGooglePlayManager : MonoBehaviour
                     break;
             }
         } 
+        else
+        {
+            DMIAPManager.Instance.OnTransactionFailed("The purchase was not completed.");
+        }
     }   
         
     void OnProductConsumed(BillingResult result) 
@@ -127,5 +131,9 @@ public class DMIAPGooglePlayManager : MonoBehaviour
                     break;
             }
         } 
+        else
+        {
+            DMIAPManager.Instance.OnTransactionFailed("The purchase could not be consumed.");
+        }
     }        
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 #region Enum
-public enum ObstacleObjMeshType { Box, Cylinder, Count }
-public enum ObstacleObjAniType { None, Rotate, Scale, PosX, PosZ, Count }
 #endregion
 
 public class DMLevelManager : MonoBehaviour
@@ -148,7 +146,7 @@ public class DMLevelManager : MonoBehaviour
                 break;
             case 1:
                 if (meshType == ObstacleObjMeshType.Cylinder) return ObstacleObjAniType.Scale;
-                else if (meshType == ObstacleObjMeshType.Box) return ObstacleObjAniType.Rotate;
+                else if (meshType == ObstacleObjMeshType.Cube) return ObstacleObjAniType.Rotate;
                 break;
             case 2:
                 switch (Random.Range(0, 2))
@@ -156,7 +154,7 @@ public class DMLevelManager : MonoBehaviour
                     case 0: return ObstacleObjAniType.PosX;
                     default:
                         if (meshType == ObstacleObjMeshType.Cylinder) return ObstacleObjAniType.Scale;
-                        else if (meshType == ObstacleObjMeshType.Box) return ObstacleObjAniType.Rotate;
+                        else if (meshType == ObstacleObjMeshType.Cube) return ObstacleObjAniType.Rotate;
                         break;
                 }
                 break;
@@ -167,7 +165,7 @@ public class DMLevelManager : MonoBehaviour
                     case 1: return ObstacleObjAniType.PosZ;
                     default:
                         if (meshType == ObstacleObjMeshType.Cylinder) return ObstacleObjAniType.Scale;
-                        else if (meshType == ObstacleObjMeshType.Box) return ObstacleObjAniType.Rotate;
+                        else if (meshType == ObstacleObjMeshType.Cube) return ObstacleObjAniType.Rotate;
                         break;
                 }
                 break;

@@ -9,6 +9,7 @@ public class DMUIExitBtn : MonoBehaviour
 	private void OnClick()
 	{
 		// 게임 종료
+		DMGameManager.Instance.ApplicationQuit();
 		Application.Quit();
     }
 }

@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum DMGradeItemType : int
-{
-	First = 0,
-	MaxOriginColorParts,
-	FindColorParts,
-	MaxTransformCombo,
-	PlayTime,
-    Count,
-};
-
 public class DMGradeItemData
 {
     public const int MaxLevel = 10;

@@ -83,7 +83,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
     _lUnusedSpecialCapsule = new List<PlayFallingObject>(SpecialCountPerShape);
 
     // Play Effect
-    if (DMQualityManager.Instance.gameQuality > GAME_QUALITY.LOW)
+    if (DMQualityManager.Instance.gameQuality > DMGameQuality.Low)
     {
       specialScoreBombPS = ((GameObject)Instantiate(Resources.Load("Prefab/PS/SpecialScoreBomb"))).GetComponent<ParticleSystem>();
 
@@ -134,7 +134,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
     Object fallingSpecialSpherePref = Resources.Load("Prefab/3D/PlayFallingSpecialSphere");
     Object fallingSpecialCapsulePref = Resources.Load("Prefab/3D/PlayFallingSpecialCapsule");
     // MIDDLE and higher get the richer destroy effect; LOW gets the light one.
-    Object objDestroyPSPref = ((DMQualityManager.Instance.gameQuality >= GAME_QUALITY.MIDDLE) ?
+    Object objDestroyPSPref = ((DMQualityManager.Instance.gameQuality >= DMGameQuality.Med) ?
                                 Resources.Load("Prefab/PS/FallingObjDestroy_Med") : Resources.Load("Prefab/PS/FallingObjDestroy_Low"));
 
     float capsuleSizeRatio = 0.8f; // 캡술은 구랑, 폭이 동일하므로 0.8배로 작게 만든다.
@@ -738,14 +738,14 @@ public class PlayFallingObjectContainer : MonoBehaviour
   }
 
   /// <summary>
-  /// A negative wave index picks a random shape from Cube up to, but not including, COUNT;
+  /// A negative wave index picks a random shape from Cube up to, but not including, End;
   /// otherwise DMLevelManager chooses. Then the change index moves to a random point 1 to 6 shots
   /// later, e.g. from 3 to between 4 and 9.
   /// </summary>
   private void GetNextShapeType(int waveIndex)
   {
     FallingObjShapeType nextShootShapeType = ((waveIndex < 0) ?
-                                              (FallingObjShapeType)Random.Range((int)FallingObjShapeType.Cube, (int)FallingObjShapeType.COUNT) :
+                                              (FallingObjShapeType)Random.Range((int)FallingObjShapeType.Cube, (int)FallingObjShapeType.End) :
                                               DMLevelManager.Instance.GetPlayNextFallingObjShapeType(waveIndex));
 
     if (_currShootShapeType != nextShootShapeType)

@@ -3,16 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum ObstacleObjMeshType
-{
-    Cube, Cylinder
-}
-
-public enum ObstacleObjAniType
-{
-    None, PosZ, PosX, Rotate, Scale
-}
-
 public class PlayObstacleContainer : MonoBehaviour
 {
     private const int MaxColCount = 5;

@@ -93,7 +93,7 @@ public class UIPlayTopContainer : MonoBehaviour {
 		
 		// tutorial short btn
 		tTutoShortBtn.localPosition = new Vector3((Screen.width - pauseBtnSize) * 0.5f - topRightPadding, 0f, 0f);
-        (tPauseBtn.GetComponent<Collider>() as BoxCollider).size = new Vector3(pauseBtnSize * 1.5f, pauseBtnSize * 1.5f, 1f);
+        (tTutoShortBtn.GetComponent<Collider>() as BoxCollider).size = new Vector3(pauseBtnSize * 1.5f, pauseBtnSize * 1.5f, 1f);
         UISprite sprTutoShort = tTutoShortBtn.GetComponent<UISprite>();
         sprTutoShort.height = sprTutoShort.width = pauseBtnSize;
 		

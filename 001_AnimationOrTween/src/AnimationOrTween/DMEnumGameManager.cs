@@ -770,8 +770,8 @@ public enum FallingObjShapeType
 }
 
 /// <summary>
-/// Unlike the shape and obstacle enums there is no End member; Normal is 0 and PredictDirection 8,
-/// so the count cannot be read from the enum.
+/// COUNT ends the pooled abilities (ScoreBomb to Lightning); the single ad, predict-change and
+/// direction cubes come after it and are never pooled.
 /// </summary>
 public enum FallingObjAbilityType
 {
@@ -788,6 +788,8 @@ public enum FallingObjAbilityType
     Gravity,
 
     Lightning,
+
+    COUNT,
 
     TapAdd,
 

@@ -1,0 +1,48 @@
+// Stand-in for the Pop and Disintegrate effects of the Atomizer plug-in (outside code no registry
+// serves): plain stand-ins that keep their settings and finish once the active time reaches their
+// Duration. They move and fade no particles.
+using UnityEngine;
+
+public class Pop : IAtomizerEffect
+{
+    public float Duration { get; set; }
+    public float Force { get; set; }
+
+    public bool IsFinished { get; set; }
+    public bool IsPlaying { get; set; }
+
+    public void SetParticles(ParticleSystem.Particle[] particles)
+    {
+    }
+
+    public void Update(ParticleSystem.Particle[] particles, float activeTime)
+    {
+        if (activeTime >= Duration)
+        {
+            IsFinished = true;
+            IsPlaying = false;
+        }
+    }
+}
+
+public class Disintegrate : IAtomizerEffect
+{
+    public float Duration { get; set; }
+    public Color FadeColour { get; set; }
+
+    public bool IsFinished { get; set; }
+    public bool IsPlaying { get; set; }
+
+    public void SetParticles(ParticleSystem.Particle[] particles)
+    {
+    }
+
+    public void Update(ParticleSystem.Particle[] particles, float activeTime)
+    {
+        if (activeTime >= Duration)
+        {
+            IsFinished = true;
+            IsPlaying = false;
+        }
+    }
+}
