@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AudioClip, AudioSource and AudioListener (Unity engine, not rebuilt): no sound is
-// made; a source keeps its state and is playing for its clip's length of (unscaled) time after Play.
+// made; a source keeps its state and is playing for its clip's length of (unscaled) time after Play;
+// AudioListener.pause stops that clock.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -29,12 +30,18 @@ namespace UnityEngine
         public void Play() => PlayDelayed(0f);
         public void PlayDelayed(float delay)
         {
+            if (!isActiveAndEnabled)
+            {
+                EngineHost.Out.WriteLine("Warning: Can not play a disabled audio source");
+                return;
+            }
             playing = true;
             startClock = AudioListener.clock + delay;
         }
         public void Stop() { playing = false; }
 
-        public bool isPlaying => playing && clip != null && AudioListener.clock < startClock + clip.length;
+        /// <summary>True from Play for the clip's length (the delay of PlayDelayed included) while enabled and active.</summary>
+        public bool isPlaying => playing && clip != null && isActiveAndEnabled && AudioListener.clock < startClock + clip.length;
 
         /// <summary>Playback position in seconds.</summary>
         public float time

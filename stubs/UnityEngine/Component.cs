@@ -15,15 +15,7 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -39,7 +31,7 @@ namespace UnityEngine
                 if (this is MonoBehaviour b) EngineHost.Refresh(b);
             }
         }
-        public bool isActiveAndEnabled => enabledValue && go.activeInHierarchy;
+        internal bool isActiveAndEnabled => enabledValue && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -90,7 +90,7 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in memory; read from FilePath at first use, written there by Save(). One entry a line:
-    /// kind (i, f or s), a tab, the escaped key, a tab, the escaped value.</summary>
+    /// kind (i or s), a tab, the escaped key, a tab, the escaped value.</summary>
     public static class PlayerPrefs
     {
         public static string FilePath { get; set; } = "playerprefs.txt";
@@ -110,7 +110,6 @@ namespace UnityEngine
                     string key = Unescape(p[1]), v = Unescape(p[2]);
                     var inv = System.Globalization.CultureInfo.InvariantCulture;
                     if (p[0] == "i" && int.TryParse(v, System.Globalization.NumberStyles.Integer, inv, out int i)) values[key] = i;
-                    else if (p[0] == "f" && float.TryParse(v, System.Globalization.NumberStyles.Float, inv, out float f)) values[key] = f;
                     else if (p[0] == "s") values[key] = v;
                 }
                 return values;
@@ -118,23 +117,18 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static void SetFloat(string key, float value) => Values[key] = value;
         public static void SetString(string key, string value) => Values[key] = value ?? "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
             var sb = new StringBuilder();
             foreach (var pair in Values)
             {
-                string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string text = pair.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture)
-                    : Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture);
+                string kind = pair.Value is int ? "i" : "s";
+                string text = Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture);
                 sb.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(text)).Append('\n');
             }
             string dir = Path.GetDirectoryName(Path.GetFullPath(FilePath));

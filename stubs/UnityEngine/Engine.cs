@@ -48,15 +48,15 @@ namespace UnityEngine
             Input.BeginFrame();
             MonoBehaviour[] snap = behaviours.ToArray();
             foreach (MonoBehaviour b in snap)
-                if (b.live && !b.started && !b.destroyed)
+                if (b.live && !b.started && !b.destroyed && b.go.inScene)
                 {
                     b.started = true;
                     Call(b, "Start");
                 }
             if (Time.timeScale > 0f) Physics.Simulate(Time.deltaTime);
-            foreach (MonoBehaviour b in snap) if (b.live && b.started && !b.destroyed) Call(b, "Update");
+            foreach (MonoBehaviour b in snap) if (b.live && b.started && !b.destroyed && b.go.inScene) Call(b, "Update");
             Coroutines.RunFrame();
-            foreach (MonoBehaviour b in snap) if (b.live && b.started && !b.destroyed) Call(b, "LateUpdate");
+            foreach (MonoBehaviour b in snap) if (b.live && b.started && !b.destroyed && b.go.inScene) Call(b, "LateUpdate");
             Coroutines.RunEndOfFrame();
             ProcessDestroys();
             Input.EndFrame();
@@ -352,7 +352,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = EngineHost.FrameTime;
         public static float unscaledDeltaTime { get; private set; } = EngineHost.FrameTime;
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount => EngineHost.FrameCount;
         public static float timeScale
         {
             get => _timeScale;

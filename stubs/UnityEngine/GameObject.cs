@@ -28,7 +28,6 @@ namespace UnityEngine
         }
 
         public Transform transform => _transform;
-        public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy
         {
             get
@@ -47,7 +46,7 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             Component c = AddComponentSilently(type);
             if (c is MonoBehaviour b) EngineHost.Refresh(b);
@@ -68,21 +67,11 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T t && !c.destroyed) return t;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             var r = new List<T>();
             foreach (Component c in components) if (c is T t && !c.destroyed) r.Add(t);
             return r.ToArray();
-        }
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

@@ -72,7 +72,7 @@ namespace UnityEngine
             var dst = new GameObject(src.name);
             dst.tag = src.tag;
             dst.layer = src.layer;
-            dst.activeSelfValue = src.activeSelf;
+            dst.activeSelfValue = src.activeSelfValue;
             map[src] = dst;
             map[src.transform] = dst.transform;
             Transform st = src.transform, dt = dst.transform;

@@ -12,7 +12,6 @@ namespace UnityEngine
     public class PhysicMaterial : Object
     {
         public float bounciness { get; set; }
-        public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
 
@@ -35,11 +34,10 @@ namespace UnityEngine
         [NonSerialized] internal bool sleeping;
         [NonSerialized] internal Vector3 torque;
 
-        public float mass { get; set; } = 1f;
+        internal float mass = 1f, angularDrag = 0.05f;
+        internal bool useGravity = true;
+        internal Vector3 angularVelocity;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
-        public Vector3 angularVelocity { get; set; }
         public Vector3 velocity
         {
             get => _velocity;
@@ -77,7 +75,7 @@ namespace UnityEngine
         public PhysicMaterial material { get; set; }
 
         /// <summary>The Rigidbody on this object or the nearest parent.</summary>
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -102,13 +100,12 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         internal override void Bounds(out Vector3 min, out Vector3 max)
         {
             transform.World(out Vector3 pos, out Quaternion rot, out Vector3 scale);
-            Vector3 c = pos + rot * Vector3.Scale(scale, center), e = Vector3.Scale(scale, size) * 0.5f;
+            Vector3 c = pos, e = Vector3.Scale(scale, size) * 0.5f;
             Vector3 ax = rot * new Vector3(e.x, 0, 0), ay = rot * new Vector3(0, e.y, 0), az = rot * new Vector3(0, 0, e.z);
             var ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
             min = c - ext;
@@ -118,13 +115,11 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
 
         internal override void Bounds(out Vector3 min, out Vector3 max)
         {
-            transform.World(out Vector3 pos, out Quaternion rot, out Vector3 s);
-            Vector3 c = pos + rot * Vector3.Scale(s, center);
+            transform.World(out Vector3 c, out Quaternion rot, out Vector3 s);
             float r = radius * MaxAbs(MaxAbs(s.x, s.y), s.z);
             min = c - new Vector3(r, r, r);
             max = c + new Vector3(r, r, r);
@@ -133,7 +128,6 @@ namespace UnityEngine
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         /// <summary>Axis of the capsule: 0 x, 1 y, 2 z.</summary>
@@ -145,7 +139,7 @@ namespace UnityEngine
             float half = Math.Max(0f, height * 0.5f - radius);
             Vector3 axis = direction == 0 ? new Vector3(half, 0, 0) : direction == 2 ? new Vector3(0, 0, half) : new Vector3(0, half, 0);
             float r = radius * (direction == 0 ? MaxAbs(s.y, s.z) : direction == 2 ? MaxAbs(s.x, s.y) : MaxAbs(s.x, s.z));
-            Vector3 a = pos + rot * Vector3.Scale(s, center + axis), b = pos + rot * Vector3.Scale(s, center - axis);
+            Vector3 a = pos + rot * Vector3.Scale(s, axis), b = pos - rot * Vector3.Scale(s, axis);
             min = max = a;
             Grow(ref min, ref max, b);
             min -= new Vector3(r, r, r);
@@ -155,8 +149,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        const float BounceThreshold = 2f, Skin = 1e-4f, MaxSpin = 7f;
+        internal static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const float BounceThreshold = 2f, Skin = 1e-4f, MaxSpin = 7f, ContactOffset = 0.05f;
         static readonly bool[,] ignored = new bool[32, 32];
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> rigidbodies = new List<Rigidbody>();
@@ -257,6 +251,7 @@ namespace UnityEngine
                     Move(rb, mine, step * Math.Max(0f, tHit - Skin / Math.Max(len, 1e-6f)));
                     touchingNow.Add(Key(hitMine, hitOther));
                     AddCollision(hitMine, hitOther, rb);
+                    rb.angularVelocity = Vector3.zero;  // stands in for friction: a body stops spinning when it hits
                     float bounce = ((hitMine.col.material?.bounciness ?? 0f) + (hitOther.col.material?.bounciness ?? 0f)) * 0.5f;
                     float vk = Get(rb.velocity, axis);
                     rb.velocity = Set(rb.velocity, axis, Math.Abs(vk) >= BounceThreshold ? -vk * bounce : 0f);
@@ -264,6 +259,14 @@ namespace UnityEngine
                     if (step == Vector3.zero) break;
                 }
             }
+
+            // a contact lasts while the two stay within ContactOffset of each other
+            foreach (Shape s in shapes) s.Refresh();
+            var byId = new Dictionary<int, Shape>();
+            foreach (Shape s in shapes) byId[s.col.id] = s;
+            foreach (var key in touching)
+                if (!touchingNow.Contains(key) && byId.TryGetValue(key.Item1, out Shape a) && byId.TryGetValue(key.Item2, out Shape b) && Gap(a, b) < ContactOffset)
+                    touchingNow.Add(key);
 
             // collision messages only on the first frame of contact
             var sent = new HashSet<(int, int)>();
@@ -273,7 +276,6 @@ namespace UnityEngine
             touching = touchingNow;
 
             // triggers
-            foreach (Shape s in shapes) s.Refresh();
             var overlappingNow = new HashSet<(int, int)>();
             for (int i = 0; i < shapes.Count; i++)
                 for (int j = i + 1; j < shapes.Count; j++)
@@ -311,6 +313,10 @@ namespace UnityEngine
             pendingCollisions.Add((Key(a, b), list));
         }
 
+        // Distance between two boxes (negative when they overlap), largest over the axes.
+        static float Gap(Shape a, Shape b) => Math.Max(Math.Max(Math.Max(a.min.x - b.max.x, b.min.x - a.max.x),
+            Math.Max(a.min.y - b.max.y, b.min.y - a.max.y)), Math.Max(a.min.z - b.max.z, b.min.z - a.max.z));
+
         // Middle of the shared range of two intervals (of the nearer ends when they only touch).
         static float Mid(float amin, float amax, float bmin, float bmax)
         {
@@ -335,6 +341,7 @@ namespace UnityEngine
         // Pushes a body out of a collider it overlaps along the axis of least penetration.
         static void Depenetrate(Rigidbody rb, Shape a, Shape b, List<Shape> mine, Vector3 step)
         {
+            rb.angularVelocity = Vector3.zero;
             int axis = 0;
             float best = float.MaxValue, push = 0f;
             for (int k = 0; k < 3; k++)

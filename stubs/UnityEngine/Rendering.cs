@@ -4,13 +4,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        float? _aspect;
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float aspect { get => _aspect ?? (float)Screen.width / Screen.height; set => _aspect = value; }
+        float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -45,12 +42,6 @@ namespace UnityEngine
             if (h == 0f) return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3(local.x / (2f * w) + 0.5f, local.y / (2f * h) + 0.5f, local.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
     }
 
     public class Light : Behaviour
@@ -63,19 +54,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         bool _enabled = true;
-        Material _material, _instance;
         public bool enabled { get => _enabled; set => _enabled = value; }
-        public Material sharedMaterial { get => _material; set { _material = value; _instance = null; } }
-        /// <summary>This renderer's own copy of the shared material, made at first use, as Unity does.</summary>
-        public Material material
-        {
-            get
-            {
-                if (_instance == null && _material != null) _material = _instance = (Material)Instantiate(_material);
-                return _instance;
-            }
-            set { _material = _instance = value; }
-        }
+        public Material sharedMaterial { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -97,8 +77,9 @@ namespace UnityEngine
         float startTime;
         bool playing;
         public Color startColor { get; set; } = Color.white;
-        /// <summary>Seconds a non-looping system plays (host-settable; default 1).</summary>
-        public float duration { get; set; } = 1f;
+        /// <summary>Seconds a non-looping system plays.</summary>
+        internal float duration = 1f;
+        /// <summary>Host side: a looping system plays until Stop; others for 1 s.</summary>
         public bool loop { get; set; }
 
         public bool isPlaying => playing && (loop || Time.time < startTime + duration);

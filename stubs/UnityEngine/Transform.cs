@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform (Unity engine, not rebuilt): the parent/child tree, local and world
 // position, rotation and scale through the parents' full transforms, Find by name or path.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -31,8 +30,7 @@ namespace UnityEngine
             set => localRotationValue = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
-        public Vector3 forward => rotation * Vector3.forward;
+        internal Vector3 lossyScale => parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
 
         /// <summary>World position, rotation and scale in one walk (the scale ignores skew, as lossyScale does).</summary>
         internal void World(out Vector3 pos, out Quaternion rot, out Vector3 scale)
@@ -44,12 +42,12 @@ namespace UnityEngine
             scale = Vector3.Scale(ps, localScaleValue);
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = localRotationValue * Vector3.Scale(localScaleValue, p) + localPositionValue;
             return parentTransform == null ? v : parentTransform.TransformPoint(v);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentTransform != null) p = parentTransform.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRotationValue) * (p - localPositionValue);
@@ -82,7 +80,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         /// <summary>A child by name, or a descendant by path ("a/b"); inactive children are found too.</summary>
         public Transform Find(string n)
