@@ -21,7 +21,6 @@ public class DMGradeItemData
         levelOneCondition  = _levelOneCondition;
 
         CalcLevelInfo(_lastSaveLevel);
-        nextLevelExp = CalcExp((currLevel < MaxLevel)? currLevel + 1 : MaxLevel, levelOneExp);        
     }
 
     public DMGradeItemType gradeItemType { get; private set; }
@@ -79,6 +78,7 @@ public class DMGradeItemData
             needReward      = false;
             progressPercent = 1.0f;
         }
+        nextLevelExp = CalcExp((currLevel < MaxLevel)? currLevel + 1 : MaxLevel, levelOneExp);        
     }
 
     public bool AddCount(int addCount) {

@@ -19,6 +19,7 @@ namespace Game.Tests
         public GameDriver(bool tutorialDone = true)
         {
             PrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".txt");
+            EngineHost.Reset();
             if (tutorialDone)
             {
                 PlayerPrefs.FilePath = PrefsPath;
