@@ -16,10 +16,6 @@ namespace Game.Tests
         const string Grade = Cam + "Grade Panel/";
         const string Alert = Cam + "Alert Panel/Box/";
 
-        // GameDriver writes its first save through PlayerPrefs' cache, which still holds the last
-        // test's values; a reset drops that cache so each test starts on a clean save.
-        static GameDriver NewGame(bool tutorialDone = true) { EngineHost.Reset(); return new GameDriver(tutorialDone); }
-
         // The home UI comes up once the 3D pools are loaded (about a second after the start).
         static void WaitForHomeUi(GameDriver g) { g.WaitUntil(() => UIHomeContainer.Instance.isShown, 3, "the home UI"); }
 
@@ -52,11 +48,11 @@ namespace Game.Tests
         [Fact]
         public void StartApp_BringsUpHomeWithQualityLivesAndTutorialFlag()
         {
-            using (var fresh = NewGame(tutorialDone: false))
+            using (var fresh = new GameDriver(tutorialDone: false))
             {
                 Assert.NotNull(DMGameManager.Instance.GetComponent<DMTutorialPlayManager>());
             }
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 Assert.Null(DMGameManager.Instance.GetComponent<DMTutorialPlayManager>());
                 g.Wait(2);
@@ -74,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void HomeCubes_FallAndLandOnTheGlass_AndATapPopsOne()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 g.Wait(2.9f);
@@ -98,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void HomeUi_HidesAfterTenIdleSeconds_TiltsWithThePhone_AndATapBringsItBack()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 g.Wait(9.8f);
@@ -127,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void GradePanel_OpensWithTabs_ClaimsAReadyReward_AndRefusesOneNotReady()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 g.Click(Top + "Post Btn"); // one share makes "Spread the Word" (Home row 1) ready
@@ -167,7 +163,7 @@ namespace Game.Tests
         [Fact]
         public void GradeLevelUp_ShowsTheLevelUpPanel_AndUnlocksTheAchievement()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 // A save one reward short of Bronze 2 (99 exp): items "glu" and "pps" at level 2; no play
                 // in a short test earns 100 exp (every level-1 reward together gives 83).
@@ -193,7 +189,7 @@ namespace Game.Tests
         [Fact]
         public void FreeLife_PopsUpOnReturningHomeAfterTheRewardDelay_AndItsButtonGivesLives()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 Assert.Null(GameDriver.Find("UI Root/Camera").transform.Find("Grade Reward Panel(Clone)"));
@@ -232,7 +228,7 @@ namespace Game.Tests
         [Fact]
         public void BuyLife_Unpaid_ShowsTheFailureAlert_AndTakesTheBlockerDown()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 OpenBuyButton(g);
                 g.Click(BuyBtn);
@@ -249,7 +245,7 @@ namespace Game.Tests
         [Fact]
         public void BuyLife_Paid_AddsTheProductsLives()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 OpenBuyButton(g);
                 AndroidInAppPurchaseManager.SetPaidForTest(true);
@@ -273,7 +269,7 @@ namespace Game.Tests
         [Fact]
         public void Share_OpensTheShareSheet_AndCountsTowardTheGrade()
         {
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 AndroidSocialGate.ShareRequests.Clear();
@@ -290,7 +286,7 @@ namespace Game.Tests
         public void Leaderboard_ButtonShowsTheLeaderboard_AndCountsTowardTheGrade()
         {
             // A defeat's score reaching the leaderboard: PlayJobTests.DefeatShowsTheResultAndSubmitsTheScore.
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 g.Click(Top + "Leaderboard Btn");
@@ -303,7 +299,7 @@ namespace Game.Tests
         public void Achievements_SignInAtStart_AndTheButtonShowsThem()
         {
             // Unlocking one on a grade level-up: GradeLevelUp_ShowsTheLevelUpPanel_AndUnlocksTheAchievement.
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 Assert.Contains("[Google Play] connect: signed in", g.Output);
@@ -317,7 +313,7 @@ namespace Game.Tests
         public void Credits_OpenPaused_EveryLinkOpensItsUrl_AndCloseResumes()
         {
             const string Credit = Cam + "Credit Panel/";
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 g.Click(Top + "Credit Btn");
@@ -341,7 +337,7 @@ namespace Game.Tests
         public void MoreGames_ButtonShowsAfterTwoMinutes_AndItsTapOpensTheWallAndClosesLoading()
         {
             const string MoreGames = Home + "More Games Btn";
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 g.Wait(119);
                 g.Click(Cam + "Behind3D Home Tap Checker");
@@ -360,7 +356,7 @@ namespace Game.Tests
         public void Toast_ShowsTheLevelUpNotice_LowersTheTopBar_AndGoes()
         {
             const string Toast = Cam + "Notification Container/Label";
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 Transform bar = GameDriver.Find(Top.TrimEnd('/')).transform;
@@ -380,7 +376,7 @@ namespace Game.Tests
         public void Sound_BgmStartsAfterThreeSeconds_MovesToTheNextTrack_AndButtonsClick()
         {
             string[] tracks = { "Perspectives", "Avec Soin", "Peace of Mind" };
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 AudioSource bgm = GameDriver.Get<AudioSource>("Sound Manager");
                 g.Wait(2.9f);
@@ -404,7 +400,7 @@ namespace Game.Tests
         public void BackKey_OpensAndClosesTheExitPanel_CancelCloses_AndExitSavesAndQuits()
         {
             const string Exit = Cam + "Exit Panel/";
-            using (var g = NewGame())
+            using (var g = new GameDriver())
             {
                 WaitForHomeUi(g);
                 g.Do("key escape");
@@ -432,7 +428,7 @@ namespace Game.Tests
         [Fact]
         public void SaveAndLoad_LivesBestScoreGradeAndTutorialSurviveARestart()
         {
-            using (var g = NewGame(tutorialDone: false))
+            using (var g = new GameDriver(tutorialDone: false))
             {
                 WaitForHomeUi(g);
                 g.Click(Top + "Post Btn");
