@@ -47,7 +47,7 @@ public class DMGradeItemData
 
 
     int CalcExp(int level, int levelOneExp) {
-        return level * (int)Mathf.Sqrt(level) * levelOneExp;
+        return (int)(level * Mathf.Sqrt(level)) * levelOneExp;
     }
 
     int GetLevelCondition(int level) {
