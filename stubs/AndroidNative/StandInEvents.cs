@@ -1,4 +1,4 @@
-// Stand-in helper for the Android Native plug-in's static events (Google Play and billing are services
+// Stand-in helper for the static events of the service stand-ins (Google Play, billing, Chartboost: services
 // that are not rebuilt; plain stand-in): raises an event, skipping handlers whose component has been
 // destroyed (e.g. by EngineHost.Reset), so a new scene is not answered by the objects of an old one;
 // and prints a line to EngineHost.Out.

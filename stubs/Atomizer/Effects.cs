@@ -3,10 +3,9 @@
 // Duration. They move and fade no particles.
 using UnityEngine;
 
-public class Pop : IAtomizerEffect
+public abstract class AtomizerTimedEffect : IAtomizerEffect
 {
     public float Duration { get; set; }
-    public float Force { get; set; }
 
     public bool IsFinished { get; set; }
     public bool IsPlaying { get; set; }
@@ -25,24 +24,12 @@ public class Pop : IAtomizerEffect
     }
 }
 
-public class Disintegrate : IAtomizerEffect
+public class Pop : AtomizerTimedEffect
 {
-    public float Duration { get; set; }
+    public float Force { get; set; }
+}
+
+public class Disintegrate : AtomizerTimedEffect
+{
     public Color FadeColour { get; set; }
-
-    public bool IsFinished { get; set; }
-    public bool IsPlaying { get; set; }
-
-    public void SetParticles(ParticleSystem.Particle[] particles)
-    {
-    }
-
-    public void Update(ParticleSystem.Particle[] particles, float activeTime)
-    {
-        if (activeTime >= Duration)
-        {
-            IsFinished = true;
-            IsPlaying = false;
-        }
-    }
 }

@@ -42,19 +42,19 @@ namespace ChartboostSDK
         public static void cacheInterstitial(CBLocation location)
         {
             cachedInterstitials.Add(location);
-            Print("cacheInterstitial(" + location + "): cached (no ad is fetched)");
+            StandInEvents.Print("Chartboost", "cacheInterstitial(" + location + "): cached (no ad is fetched)");
         }
 
         public static void cacheMoreApps(CBLocation location)
         {
             cachedMoreApps.Add(location);
-            Print("cacheMoreApps(" + location + "): cached (no ad is fetched)");
+            StandInEvents.Print("Chartboost", "cacheMoreApps(" + location + "): cached (no ad is fetched)");
         }
 
         public static void setAutoCacheAds(bool autoCacheAds)
         {
             Chartboost.autoCacheAds = autoCacheAds;
-            Print("setAutoCacheAds(" + autoCacheAds + ")");
+            StandInEvents.Print("Chartboost", "setAutoCacheAds(" + autoCacheAds + ")");
         }
 
         public static bool hasInterstitial(CBLocation location)
@@ -69,7 +69,7 @@ namespace ChartboostSDK
 
         public static void showInterstitial(CBLocation location)
         {
-            Print("showInterstitial(" + location + "): nothing shown");
+            StandInEvents.Print("Chartboost", "showInterstitial(" + location + "): nothing shown");
             if (!autoCacheAds)
             {
                 cachedInterstitials.Remove(location);
@@ -79,36 +79,13 @@ namespace ChartboostSDK
         // Nothing is shown: the wall is reported displayed, then closed, before this returns.
         public static void showMoreApps(CBLocation location)
         {
-            Print("showMoreApps(" + location + "): nothing shown, reported displayed and closed");
+            StandInEvents.Print("Chartboost", "showMoreApps(" + location + "): nothing shown, reported displayed and closed");
             if (!autoCacheAds)
             {
                 cachedMoreApps.Remove(location);
             }
-            Raise(didDisplayMoreApps, location);
-            Raise(didCloseMoreApps, location);
-        }
-
-        private static void Print(string text)
-        {
-            EngineHost.Out.WriteLine("[Chartboost] " + text);
-        }
-
-        // Handlers whose component was destroyed (e.g. by EngineHost.Reset) are skipped.
-        private static void Raise(Action<CBLocation> handlers, CBLocation location)
-        {
-            if (handlers == null)
-            {
-                return;
-            }
-            foreach (Action<CBLocation> handler in handlers.GetInvocationList())
-            {
-                UnityEngine.Object target = handler.Target as UnityEngine.Object;
-                if (handler.Target is UnityEngine.Object && target == null)
-                {
-                    continue;
-                }
-                handler(location);
-            }
+            StandInEvents.Raise(didDisplayMoreApps, location);
+            StandInEvents.Raise(didCloseMoreApps, location);
         }
     }
 }
