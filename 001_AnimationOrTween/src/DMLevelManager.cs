@@ -1,8 +1,5 @@
 using UnityEngine;
 
-#region Enum
-#endregion
-
 public class DMLevelManager : MonoBehaviour
 {
     #region Unique

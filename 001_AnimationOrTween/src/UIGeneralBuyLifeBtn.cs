@@ -51,11 +51,9 @@ public class UIGeneralBuyLifeBtn : UIAppearAniChildBtn
 		// First, as showing the home UI again also clears the blocker.
 		DMHomeManager.Instance.RecalculateHideUI();
 
-		// The blocker stays until DMIAPManager hears the purchase completed or failed. A store that
-		// is not ready (no price) only shows its error alert, and nothing would clear the blocker.
-		if( DMIAPManager.Instance.GetLocalizedPrice( iapProduct ) != null ) {
-			UIGeneralContainer.Instance.ShowBlockerOnly();
-		}
+		// The blocker stays until DMIAPManager hears the purchase completed or failed; a store that
+		// is not ready takes it down with its error alert (UIAlertPanel.ShowIAPErrorInit).
+		UIGeneralContainer.Instance.ShowBlockerOnly();
 		DMIAPManager.Instance.Buy( iapProduct );
 	}
 }
