@@ -71,6 +71,9 @@ namespace Game.Tests
 
         public static T Get<T>(string path) where T : Component { return Find(path).GetComponent<T>(); }
 
+        // The text of the label at path.
+        public static string Text(string path) { return Get<UILabel>(path).text; }
+
         // Waits in steps of a tenth of a second until the condition holds, failing after maxSeconds.
         public void WaitUntil(Func<bool> condition, float maxSeconds, string what)
         {

@@ -4,6 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameDriver;
 
 namespace Game.Tests
 {
@@ -19,7 +20,6 @@ namespace Game.Tests
         // The home UI comes up once the 3D pools are loaded (about a second after the start).
         static void WaitForHomeUi(GameDriver g) { g.WaitUntil(() => UIHomeContainer.Instance.isShown, 3, "the home UI"); }
 
-        static string Text(string path) { return GameDriver.Get<UILabel>(path).text; }
 
         static string Row(int i) { return Grade + "Scroll Panel/Grade Achievement Item(Clone)#" + i + "/"; }
 

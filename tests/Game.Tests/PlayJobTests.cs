@@ -5,6 +5,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameDriver;
 
 namespace Game.Tests
 {
@@ -17,7 +18,6 @@ namespace Game.Tests
 
         static DMPlayManager Play { get { return DMPlayManager.Instance; } }
         static long Score { get { return DMDataManager.Instance.GetCurrScoreNum(); } }
-        static string Text(string path) { return GameDriver.Get<UILabel>(path).text; }
 
         // How much of the widget at path is drawn: its alpha times those of the widgets and panels above it.
         static float Seen(string path)

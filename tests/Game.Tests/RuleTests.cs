@@ -8,6 +8,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameDriver;
 
 namespace Game.Tests
 {
@@ -17,7 +18,6 @@ namespace Game.Tests
         const string Result = Cam + "Result Container/", Gate = Cam + "Behind3D Tap Door Panel/Behind3DTapDoorBtn(Clone)#";
 
         static string Row(int i) { return Grade + "Scroll Panel/Grade Achievement Item(Clone)#" + i + "/"; }
-        static string Text(string path) { return GameDriver.Get<UILabel>(path).text; }
         static AudioClip LastSound() { return GameDriver.Get<AudioSource>("NGUITools Sound").clip; }
 
         static void ClickWhenReady(GameDriver g, string path)
