@@ -56,7 +56,9 @@ namespace Example
             {
                 Out.WriteLine("error: " + command + " failed: " + e);
             }
-            return true;
+            // The game itself quit (Application.Quit): the app has closed.
+            HasQuit = Application.QuitRequested;
+            return !HasQuit;
         }
 
         void Wait(string arg)
@@ -78,7 +80,10 @@ namespace Example
                 return;
             }
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            EngineHost.Step();
+            if (!Application.QuitRequested)
+            {
+                EngineHost.Step();
+            }
         }
 
         void Press(string path)
@@ -237,6 +242,11 @@ namespace Example
                     + ", lives " + data.GetLifeOwnCount() + ", tutorial finished " + (data.IsTutorialFinished() ? "yes" : "no"));
             }
 
+            if (game != null && (game.gameSceneState == DMGameSceneState.HomeToPlay || game.gameSceneState == DMGameSceneState.Play))
+            {
+                ShowPlayField();
+            }
+
             List<GameObject> all = new List<GameObject>();
             foreach (GameObject root in EngineHost.SceneRoots)
             {
@@ -266,6 +276,40 @@ namespace Example
                     Out.WriteLine("  " + PathOf(go) + " [" + string.Join(", ", handlers) + "]" + Hidden(go));
                 }
             }
+        }
+
+        // The 3D play screen the host would draw: each shape falling and not yet blocked, with the gate
+        // it is over (the nearest block container by x) and its height above the gates, then the blocks
+        // raised in each gate.
+        static void ShowPlayField()
+        {
+            PlayBlockContainer[] gates = DMPlayManager.Instance.arrBlockContainer;
+            Out.WriteLine("play field:");
+            foreach (PlayFallingObject shape in DM3DContainer.Instance.playFallingObjContainer.GetComponentsInChildren<PlayFallingObject>())
+            {
+                Rigidbody body = shape.GetComponent<Rigidbody>();
+                if (shape.isBlocked || body == null || body.isKinematic)
+                {
+                    continue;
+                }
+                Vector3 pos = shape.transform.position;
+                int gate = 0;
+                for (int i = 1; i < gates.Length; i++)
+                {
+                    if (Mathf.Abs(gates[i].transform.position.x - pos.x) < Mathf.Abs(gates[gate].transform.position.x - pos.x))
+                    {
+                        gate = i;
+                    }
+                }
+                float height = pos.y - gates[gate].transform.position.y;
+                Out.WriteLine("  shape " + shape.abilityType + " over gate " + gate + ", height " + height.ToString("0.0", CultureInfo.InvariantCulture));
+            }
+            List<string> blocks = new List<string>();
+            foreach (PlayBlockContainer container in gates)
+            {
+                blocks.Add(container.turnOnDoorCount.ToString(CultureInfo.InvariantCulture));
+            }
+            Out.WriteLine("  blocks raised in gates 0-4: " + string.Join(" ", blocks));
         }
 
         // NGUI draws a widget with its alpha times the alphas of the widgets and panels above it;

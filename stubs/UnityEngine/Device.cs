@@ -1,6 +1,6 @@
 // Stand-in for the Unity device APIs (Unity engine, not rebuilt): Screen, SleepTimeout, SystemInfo,
 // QualitySettings, Application, Input, KeyCode, Gyroscope and PlayerPrefs. Values the device would give are
-// settable by the host; OpenURL and Quit print what they were asked and record it.
+// settable by the host; OpenURL and Quit print what they were asked and record it; Quit sends OnApplicationQuit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,10 +46,13 @@ namespace UnityEngine
             EngineHost.Out.WriteLine("Application.OpenURL: " + url);
         }
 
+        /// <summary>Sends OnApplicationQuit to every behaviour, once; the host then stops.</summary>
         public static void Quit()
         {
-            QuitRequested = true;
             EngineHost.Out.WriteLine("Application.Quit");
+            if (QuitRequested) return;
+            QuitRequested = true;
+            EngineHost.ApplicationQuit();
         }
 
         internal static void Reset()

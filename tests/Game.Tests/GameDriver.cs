@@ -86,6 +86,9 @@ namespace Game.Tests
 
         public string Output { get { return Log.ToString(); } }
 
+        // The app has quit (the quit command or the game's own Application.Quit): the start stops reading input.
+        public bool HasQuit { get { return _session.HasQuit; } }
+
         public void Dispose()
         {
             EngineHost.Out = Console.Out;

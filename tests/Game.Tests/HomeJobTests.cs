@@ -275,9 +275,9 @@ namespace Game.Tests
                 AndroidSocialGate.ShareRequests.Clear();
                 g.Click(Top + "Post Btn");
                 var share = AndroidSocialGate.ShareRequests.Single();
-                Assert.Equal("BlocKing", share.caption);
-                Assert.Contains("#blockingbydmongs", share.message);
-                Assert.Contains("market://details?id=com.zalnovex.games.blocking", share.message);
+                Assert.Equal(DMGameManager.AppName, share.caption);
+                Assert.Contains(DMGameManager.AppHashTag, share.message);
+                Assert.Contains("market://details?id=" + DMGameManager.ThisAppBundleID, share.message);
                 Assert.True(GameDriver.Find(Top + "Grade Btn/Reward Notice").activeInHierarchy);
             }
         }
@@ -421,6 +421,8 @@ namespace Game.Tests
                 Assert.DoesNotContain("dgrt", System.IO.File.ReadAllText(g.PrefsPath));
                 g.Click(Exit + "Exit Btn");
                 Assert.True(Application.QuitRequested);
+                Assert.True(g.HasQuit, "the start reads no more input");
+                Assert.Null(DMGameManager.Instance); // its OnApplicationQuit ran
                 Assert.Contains("dgrt", System.IO.File.ReadAllText(g.PrefsPath)); // the reward timer, saved
             }
         }

@@ -159,9 +159,17 @@ namespace Game.Tests
             {
                 g.WaitUntil(() => Falling().Any(NearGate), 15, "a shape near the gates");
                 PlayFallingObject shape = Falling().First(NearGate);
+                int gate = GateOf(shape);
+                g.Do("show");
+                float height = shape.transform.position.y - Play.arrBlockContainer[gate].transform.position.y;
+                Assert.Contains("  shape " + shape.abilityType + " over gate " + gate + ", height " + height.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), g.Output);
                 int taps = Play.tappableCount;
-                g.Press(Gate + GateOf(shape));
+                g.Press(Gate + gate);
                 Assert.Equal((taps - 1).ToString(), Text(Top + "Tap Count Label"));
+                g.Do("show");
+                string[] raised = { "0", "0", "0", "0", "0" };
+                raised[gate] = "1";
+                Assert.Contains("blocks raised in gates 0-4: " + string.Join(" ", raised), g.Output);
                 g.WaitUntil(() => shape.isBlocked, 2, "the block");
                 Assert.Equal(1, Score);
                 g.Wait(1);
