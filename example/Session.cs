@@ -279,29 +279,19 @@ namespace Example
         }
 
         // The 3D play screen the host would draw: each shape falling and not yet blocked, with the gate
-        // it is over (the nearest block container by x) and its height above the gates, then the blocks
-        // raised in each gate.
+        // it is over and its height above the gates, then the blocks raised in each gate.
         static void ShowPlayField()
         {
             PlayBlockContainer[] gates = DMPlayManager.Instance.arrBlockContainer;
             Out.WriteLine("play field:");
             foreach (PlayFallingObject shape in DM3DContainer.Instance.playFallingObjContainer.GetComponentsInChildren<PlayFallingObject>())
             {
-                Rigidbody body = shape.GetComponent<Rigidbody>();
-                if (shape.isBlocked || body == null || body.isKinematic)
+                if (!IsFalling(shape))
                 {
                     continue;
                 }
-                Vector3 pos = shape.transform.position;
-                int gate = 0;
-                for (int i = 1; i < gates.Length; i++)
-                {
-                    if (Mathf.Abs(gates[i].transform.position.x - pos.x) < Mathf.Abs(gates[gate].transform.position.x - pos.x))
-                    {
-                        gate = i;
-                    }
-                }
-                float height = pos.y - gates[gate].transform.position.y;
+                int gate = GateOf(shape);
+                float height = shape.transform.position.y - gates[gate].transform.position.y;
                 Out.WriteLine("  shape " + shape.abilityType + " over gate " + gate + ", height " + height.ToString("0.0", CultureInfo.InvariantCulture));
             }
             List<string> blocks = new List<string>();
@@ -310,6 +300,30 @@ namespace Example
                 blocks.Add(container.turnOnDoorCount.ToString(CultureInfo.InvariantCulture));
             }
             Out.WriteLine("  blocks raised in gates 0-4: " + string.Join(" ", blocks));
+        }
+
+        // A shape in play that is falling and not yet blocked: Shoot wakes its body, Blocked and Init
+        // make it kinematic again.
+        public static bool IsFalling(PlayFallingObject shape)
+        {
+            Rigidbody body = shape.GetComponent<Rigidbody>();
+            return !shape.isBlocked && body != null && !body.isKinematic;
+        }
+
+        // The gate a shape is over: the nearest of DMPlayManager.arrBlockContainer by x.
+        public static int GateOf(PlayFallingObject shape)
+        {
+            PlayBlockContainer[] gates = DMPlayManager.Instance.arrBlockContainer;
+            float x = shape.transform.position.x;
+            int gate = 0;
+            for (int i = 1; i < gates.Length; i++)
+            {
+                if (Mathf.Abs(gates[i].transform.position.x - x) < Mathf.Abs(gates[gate].transform.position.x - x))
+                {
+                    gate = i;
+                }
+            }
+            return gate;
         }
 
         // NGUI draws a widget with its alpha times the alphas of the widgets and panels above it;

@@ -46,27 +46,12 @@ namespace Game.Tests
         static PlayFallingObject[] Falling()
         {
             return DM3DContainer.Instance.playFallingObjContainer.GetComponentsInChildren<PlayFallingObject>()
-                .Where(f => !f.isBlocked && !f.GetComponent<Rigidbody>().isKinematic).ToArray();
+                .Where(Session.IsFalling).ToArray();
         }
 
         static PlayFallingObject[] Falling(FallingObjAbilityType type)
         {
             return Falling().Where(f => f.abilityType == type).ToArray();
-        }
-
-        // The gate whose column the shape falls in (the 3D gates sit under the 5 screen columns).
-        static int GateOf(PlayFallingObject f)
-        {
-            PlayBlockContainer[] gates = Play.arrBlockContainer;
-            int best = 0;
-            for (int i = 1; i < gates.Length; i++)
-            {
-                if (Math.Abs(gates[i].transform.position.x - f.transform.position.x) < Math.Abs(gates[best].transform.position.x - f.transform.position.x))
-                {
-                    best = i;
-                }
-            }
-            return best;
         }
 
         static bool NearGate(PlayFallingObject f)
@@ -108,7 +93,7 @@ namespace Game.Tests
                 PlayFallingObject[] near = Falling().Where(f => f.abilityType != keep && NearGate(f)).ToArray();
                 for (int i = 0; i < DMPlayManager.GateCount; i++)
                 {
-                    if (Play.arrBlockContainer[i].turnOnDoorCount < Math.Min(2, near.Count(f => GateOf(f) == i)) && Play.tappableCount > 0)
+                    if (Play.arrBlockContainer[i].turnOnDoorCount < Math.Min(2, near.Count(f => Session.GateOf(f) == i)) && Play.tappableCount > 0)
                     {
                         g.Press(Gate + i);
                     }
@@ -159,7 +144,7 @@ namespace Game.Tests
             {
                 g.WaitUntil(() => Falling().Any(NearGate), 15, "a shape near the gates");
                 PlayFallingObject shape = Falling().First(NearGate);
-                int gate = GateOf(shape);
+                int gate = Session.GateOf(shape);
                 g.Do("show");
                 float height = shape.transform.position.y - Play.arrBlockContainer[gate].transform.position.y;
                 Assert.Contains("  shape " + shape.abilityType + " over gate " + gate + ", height " + height.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), g.Output);
@@ -261,7 +246,7 @@ namespace Game.Tests
                 Assert.True(Seen(Cam + "Play Container/Predict Info Container") > 0.5f, "the hint is shown");
 
                 long score = Score;
-                g.Press(Gate + GateOf(cube));
+                g.Press(Gate + Session.GateOf(cube));
                 g.Wait(0.5f);
                 Assert.True(cube.transform.position.y < waiting.y, "the cube is released");
                 g.WaitUntil(() => cube.isBlocked, 30, "the cube to land");
