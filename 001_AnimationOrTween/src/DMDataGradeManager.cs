@@ -204,7 +204,6 @@ public class DMDataGradeManager : MonoBehaviour
             }
 
             gradeSumType = gradeItemType - 1;
-            gradeRewardDelay = (5 + ((int)gradeSumType * 3 + gradeSumLevel) * 3)* 60;
 
             conditionIndex = (int)gradeSumType * 3 + 1;
             gradeSumLevel = 1;
@@ -218,6 +217,7 @@ public class DMDataGradeManager : MonoBehaviour
                 }
                 else
                 {
+                    gradeRewardDelay = (5 + ((int)gradeSumType * 3 + gradeSumLevel) * 3)* 60;
                     lackExpForNextGrade = arrGradeCondition[conditionIndex] - expSum;
                     // The fraction of the current step still missing; for example, 300 missing
                     // between 500 and 1000 gives 0.6.

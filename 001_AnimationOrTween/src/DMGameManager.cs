@@ -208,17 +208,18 @@ public class DMGameManager : MonoBehaviour
 	{
 		if (Input.GetKeyUp(KeyCode.Escape))
 		{
-			// An alert that refuses to hide swallows the back key and gives the warning click
-			// instead of closing anything else.
-			if (UIAlertPanel.Instance.isShown && !UIAlertPanel.Instance.Hide(true, true))
-			{
-				NGUITools.PlaySound(DMSoundManager.Instance.uiClickWarningAudioClip);
-				return;
-			}
-
 			// Back closes the topmost open panel first; only with nothing open does it fall
-			// through to the scene state.
-			if (DMUIExitPanel.Instance.isShown)
+			// through to the scene state. An alert that refuses to hide swallows the back key and
+			// gives the warning click instead of closing anything else.
+			if (UIAlertPanel.Instance.isShown)
+			{
+				if (!UIAlertPanel.Instance.Hide(true, true))
+				{
+					NGUITools.PlaySound(DMSoundManager.Instance.uiClickWarningAudioClip);
+					return;
+				}
+			}
+			else if (DMUIExitPanel.Instance.isShown)
 			{
 				DMUIExitPanel.Instance.Hide(); 
 			}

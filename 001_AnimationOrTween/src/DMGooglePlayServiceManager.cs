@@ -144,12 +144,17 @@ public class DMGooglePlayServiceManager : MonoBehaviour {
 			break;
 		}
 
-		// Steps come from the loaded achievements, so this relies on LoadAchievements having
-		// finished after sign-in.
-		int loadedSteps = GooglePlayManager.instance.GetAchievement(achievemntKey).currentSteps;
+		// A grade or level with no achievement has nothing to submit.
+		if(achievemntKey == null){
+			return;
+		}
+
+		// Steps come from the loaded achievements; one not loaded yet (before sign-in or before
+		// LoadAchievements has finished) counts as not unlocked.
+		GPAchievement loadedAchievement = GooglePlayManager.instance.GetAchievement(achievemntKey);
 		// Increments only while the loaded steps are 0, so an already unlocked achievement is not
 		// sent again.
-		if(loadedSteps < 1){
+		if(loadedAchievement == null || loadedAchievement.currentSteps < 1){
 			GooglePlayManager.instance.IncrementAchievementById(achievemntKey, 1);
 		}
 	}

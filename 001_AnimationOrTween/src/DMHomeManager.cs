@@ -99,8 +99,6 @@ public class DMHomeManager : MonoBehaviour
     #region SystemFunction
     public void StartMode()
     {
-        // This checks the home-object flag but the wait loop polls the play-object flag, so the
-        // two flags decide start differently.
         if (!DM3DContainer.Instance.isHomeFallingObjCreateFinished)
         {
             StartCoroutine("WaitStartUntilLoadFinish");
@@ -113,7 +111,7 @@ public class DMHomeManager : MonoBehaviour
     }
     IEnumerator WaitStartUntilLoadFinish()
     {
-        while (!DM3DContainer.Instance.isPlayObjCreateFinished) yield return null;
+        while (!DM3DContainer.Instance.isHomeFallingObjCreateFinished) yield return null;
         ReadyToStart();
     }
     void ReadyToStart()

@@ -116,6 +116,7 @@ public class DMPlayManager : MonoBehaviour
         while (!DM3DContainer.Instance.isPlayObjCreateFinished) yield return null;
 
         UIPlayContainer.Instance.Show();
+        UIPlayContainer.Instance.topContainer.SetScore(DMDataManager.Instance.GetCurrScoreNum());
         ReadyNextWave();
     }
 

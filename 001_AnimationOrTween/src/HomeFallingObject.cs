@@ -25,6 +25,8 @@ public class HomeFallingObject : FallingObject
         base.Init();
         transform.localPosition = Vector3.zero;
         tapCollider.Disable();
+        // A cube the container takes back before its click clip ends is not returned again.
+        StopCoroutine("FinishClickAudioEffect");
     }
 
     public override void Shoot(float size)
@@ -71,26 +73,25 @@ public class HomeFallingObject : FallingObject
             }
             volume *= partVolume;
 
-            // Returning here also skips the crack, spark and collider reset for this collision.
-            if (volume < 0.1f)
+            // A collision too soft to hear plays no sound; the crack, spark and collider reset
+            // below still follow.
+            if (volume >= 0.1f)
             {
-                return;
-            }
+                if (partVolume < 0.75f)
+                {
+                    int audioIndex = Random.Range(0, DMSoundManager.Instance.arrFallingObjAllCollisionAudioClip.Length);
+                    audioSource.clip = DMSoundManager.Instance.arrFallingObjAllCollisionAudioClip[audioIndex];
+                }
+                else
+                {
+                    int audioIndex = Random.Range(0, DMSoundManager.Instance.arrFallingObjBigCollisionAudioClip.Length);
+                    audioSource.clip = DMSoundManager.Instance.arrFallingObjBigCollisionAudioClip[audioIndex];
+                }
 
-            if (partVolume < 0.75f)
-            {
-                int audioIndex = Random.Range(0, DMSoundManager.Instance.arrFallingObjAllCollisionAudioClip.Length);
-                audioSource.clip = DMSoundManager.Instance.arrFallingObjAllCollisionAudioClip[audioIndex];
+                audioSource.volume = volume;
+                audioSource.enabled = true;
+                audioSource.Play();
             }
-            else
-            {
-                int audioIndex = Random.Range(0, DMSoundManager.Instance.arrFallingObjBigCollisionAudioClip.Length);
-                audioSource.clip = DMSoundManager.Instance.arrFallingObjBigCollisionAudioClip[audioIndex];
-            }
-
-            audioSource.volume = volume;
-            audioSource.enabled = true;
-            audioSource.Play();
         }
         #endregion
 
@@ -150,7 +151,7 @@ public class HomeFallingObject : FallingObject
             rigidbody.isKinematic = true;
         }
 
-        StartCoroutine(FinishClickAudioEffect());
+        StartCoroutine("FinishClickAudioEffect");
 
         // Pop progress counts only while the home scene shows no UI.
         if (DMGameManager.Instance.gameSceneState == DMGameSceneState.HomeNoneUI)

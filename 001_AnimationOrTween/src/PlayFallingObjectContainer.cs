@@ -580,7 +580,8 @@ public class PlayFallingObjectContainer : MonoBehaviour
                 isChageProgress = true;
                 goto case FallingObjShapeType.Sphere;
               }            
-              // Returns without picking a new shape type, unlike the other empty cases.
+
+              GetNextShapeType(-1);
               return false;
             }
             break;

@@ -79,8 +79,7 @@ public class PlayObstacleBody : MonoBehaviour
 
         float fltReturnSize = 1.0f;
 
-        // This depth is 3.1, but AnimateScale uses 3.0, so a scale-animated cylinder gets a little
-        // shallower once it starts to animate.
+        // AnimateScale keeps this same depth of 3.1 while it scales a cylinder.
         float fltObsDepth = 3.1f;
 
         switch (obsObj.objMeshType)
@@ -176,7 +175,7 @@ public class PlayObstacleBody : MonoBehaviour
         // aniPercent of 0 gives _minAniSize and 1 gives _maxAniSize. Values outside 0 to 1
         // extrapolate, and a size near 0 makes the height formula blow up.
         float fltObsSize = _minAniSize + aniPercent * (_maxAniSize  - _minAniSize);
-        float fltObsDepth = 3.0f;
+        float fltObsDepth = 3.1f;
 
         _transform.localScale = new Vector3 (fltObsSize, fltObsSize, fltObsDepth);
 

@@ -599,9 +599,7 @@ public class PlayObstacleContainer : MonoBehaviour
             _arrObstaclePos[obsArrange.obsIndex].isBorrowed = true;
             _lEmptyObsArrange.RemoveAt(randomIndex);
 
-            // i is the index this obstacle would have in _lShowAniObstacle. CannotAnimateShow uses
-            // it, so it only matches when no earlier iteration was skipped.
-            obsObj.ReadyToShow(aniType, physicMat, i);
+            obsObj.ReadyToShow(aniType, physicMat);
             obsObj.SetPosition(vec3);
 
             if (aniType == ObstacleObjAniType.PosX)
@@ -710,16 +708,15 @@ public class PlayObstacleContainer : MonoBehaviour
 
     /// <summary>
     /// Called when an appearing obstacle touches a falling object. It frees the slot and moves the
-    /// obstacle away. An index that is out of range is ignored.
+    /// obstacle away. An obstacle that is not appearing is ignored.
     /// </summary>
-    public void CannotAnimateShow(int showAniObsIndex)
+    public void CannotAnimateShow(PlayObstacleObject temp)
     {
-        if (_lShowAniObstacle.Count <= showAniObsIndex)
+        int showAniObsIndex = _lShowAniObstacle.IndexOf(temp);
+        if (showAniObsIndex < 0)
         {
             return;
         }
-
-        PlayObstacleObject temp = _lShowAniObstacle[showAniObsIndex];
 
         _arrObstaclePos[temp.obsArrange.obsIndex].isBorrowed = false;
         _lEmptyObsArrange.Add(temp.obsArrange);
@@ -736,14 +733,15 @@ public class PlayObstacleContainer : MonoBehaviour
     IEnumerator EnumAnimatePlaying()
     {
         int usingObsCount = _lUsingObj.Count;
-        // The step is taken from one frame's deltaTime and reused every frame, so the animation
-        // speed depends on frame rate. The count is fixed when the coroutine starts.
-        float percentAdd = Time.deltaTime / AniPlayingCycleDuration;
+        // The step follows each frame's deltaTime, so the animation keeps the same speed at any
+        // frame rate. The count is fixed when the coroutine starts.
+        float percentAdd;
 
         while (true)
         {
             if (!isPaused)
             {
+                percentAdd = Time.deltaTime / AniPlayingCycleDuration;
                 for (int i = 0; i < usingObsCount; i++)
                 {
                     // Sliding obstacles move by this same fraction in world units each frame.

@@ -16,7 +16,6 @@ public class PlayObstacleObject : MonoBehaviour
     public PlayObstacleArrange obsArrange { get; set; }
     public ObstacleObjAniType aniType { get; private set; }
     
-    int _showAniIndex;
     float _aniPercent;
     bool _clockWise = true;
 
@@ -58,10 +57,9 @@ public class PlayObstacleObject : MonoBehaviour
         _transform.localPosition = _vec3Pos;
     }
 
-    public void ReadyToShow(ObstacleObjAniType obsAniType, PhysicMaterial physicMat, int showAniObsIndex)
+    public void ReadyToShow(ObstacleObjAniType obsAniType, PhysicMaterial physicMat)
     {
         aniType = obsAniType;
-        _showAniIndex = showAniObsIndex;
 
         float completeSize = body.ReadyToShow(obsAniType, physicMat);
         _depthCollisionChecker.EnableCollider(completeSize);
@@ -95,7 +93,7 @@ public class PlayObstacleObject : MonoBehaviour
         hash.Add("z", -3f);
         // The duration scales with the remaining z distance, so an obstacle already near -3 leaves
         // faster. iTween calls Init when the move ends.
-        hash.Add("time", Mathf.Abs(_transform.localPosition.z) / 3.0f * PlayObstacleContainer.AniChangeArrangeDuration);
+        hash.Add("time", Mathf.Abs(_transform.localPosition.z + 3f) / 3.0f * PlayObstacleContainer.AniChangeArrangeDuration);
         hash.Add("oncompletetarget", _gameObject);
         hash.Add("oncomplete", "Init");
         hash.Add("easetype", iTween.EaseType.easeInQuad);
@@ -141,7 +139,7 @@ public class PlayObstacleObject : MonoBehaviour
 
         if (_obsContainer.isChangeArrangeAnimating)
         {
-            _obsContainer.CannotAnimateShow(_showAniIndex);
+            _obsContainer.CannotAnimateShow(this);
         }
         else
         {

@@ -84,7 +84,7 @@ public class SpecialFallingObjectLight : MonoBehaviour
 		{
 			_light.intensity = intensityRatio * startIntensity;
 			
-			intensityRatio -= (Time.deltaTime / IlluminationAniDuration);
+			intensityRatio -= (Time.deltaTime / duration);
 
 			yield return null;
 		}

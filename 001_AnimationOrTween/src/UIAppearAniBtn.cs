@@ -122,7 +122,7 @@ public class UIAppearAniParentBtn : MonoBehaviour {
 			return;
 		}
 		
-		// After a full hide the index is -1, so it is clamped back to the first child.
+		// The index never drops below 0; a full hide leaves it there, at the first child.
 		if ( _aniChildBtnIndex <= 0 ) {
 			_aniChildBtnIndex = 0;
 		}
@@ -131,16 +131,14 @@ public class UIAppearAniParentBtn : MonoBehaviour {
 	}
 	
 	public void HidePrevChildButton() {
-		if ( _aniChildBtnIndex < 0 ){
+		if ( _aniChildBtnIndex <= 0 ){
 			return;
 		}
 		
-		// After a full show the index equals Length, so it is clamped to the last child.
-		if ( _aniChildBtnIndex >= _arrChildrenBtn.Length ) {
-			_aniChildBtnIndex = _arrChildrenBtn.Length-1;
-		}
-		_arrChildrenBtn[_aniChildBtnIndex].Hide();
+		// The index is one past the last child shown (Length after a full show, less while the
+		// show chain is still running), so that child is the one hidden.
 		--_aniChildBtnIndex;
+		_arrChildrenBtn[_aniChildBtnIndex].Hide();
 	}
 	
 	protected void Clicked() {

@@ -101,7 +101,7 @@ public class UICreditScrollPanel : MonoBehaviour {
 
 		// incompetechUrlLabel
 		incUrlLabel.width = labelWidth;
-		incUrlLabel.fontSize = fontSize;
+		incUrlLabel.fontSize = urlFontSize;
 
 		pos.y -= (musicNameLabel.height + incUrlLabel.height) * 0.5f + padding;
 		t06_incUrlLabel.localPosition = pos;

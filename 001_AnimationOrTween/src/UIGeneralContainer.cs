@@ -85,9 +85,10 @@ public class UIGeneralContainer : MonoBehaviour {
 
 	public void Show( bool isPlayResult )
 	{
-		// Taps are allowed again while fading in, even before the fade ends.
+		// Taps are allowed again while fading in, even before the fade ends. A hide's finish call
+		// still queued on the reused tween is dropped, so it cannot reset the button shown now.
 		_tapBlockerCollider.enabled = false;
-		TweenAlpha.Begin( gameObject, 0.3f, 1f );
+		TweenAlpha.Begin( gameObject, 0.3f, 1f ).onFinished.Clear();
 		
 		if( isPlayResult ) {
 			moreLifeBtn.ShowChildrenButtons();

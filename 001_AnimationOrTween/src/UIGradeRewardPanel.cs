@@ -8,6 +8,7 @@ public class UIGradeRewardPanel : MonoBehaviour {
 	private UISprite gradeIconSprite;
 	private GameObject iconHaloGameObj;
 	private int rewardLifeCount = 0;
+	private bool isHiding = false;
 
 	public UIGradeRewardPanel()
 	{
@@ -153,10 +154,13 @@ public class UIGradeRewardPanel : MonoBehaviour {
 		
 	/// <summary>
 	/// Grants the life reward and resumes the game at once; the object is destroyed only after the
-	/// fade-out finishes.
+	/// fade-out finishes. A tap during that fade-out grants nothing more.
 	/// </summary>
 	public void Hide()
 	{
+		if (isHiding) return;
+		isHiding = true;
+
 		TweenAlpha ta;
 
 		ta = TweenAlpha.Begin(this.gameObject, 0.3f, 0f);

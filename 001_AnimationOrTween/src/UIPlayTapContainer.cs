@@ -50,8 +50,9 @@ public class UIPlayTapContainer : MonoBehaviour {
 	}
 	
 	public void HideTapSpriteForTutorial(int index) {
-		// Already hidden strips are skipped, so no tween is started for them.
-		if(_arrTapSprite[index].alpha == 0f) {
+		// Already hidden strips with no pulse running are skipped, so no tween is started for them.
+		TweenAlpha pulse = _arrTapSprite[index].GetComponent<TweenAlpha>();
+		if(_arrTapSprite[index].alpha == 0f && (pulse == null || !pulse.enabled)) {
 			return;
 		}
 		// A near-instant fade overrides the ping-pong tween still running on the same object.

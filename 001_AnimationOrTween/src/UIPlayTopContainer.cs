@@ -201,20 +201,19 @@ public class UIPlayTopContainer : MonoBehaviour {
     bool isScoreAnimating = false;
 
     /// <summary>
-    /// Drops or equal values appear at once and cancel nothing; a rise of exactly 1 also skips the
-    /// animation.
+    /// Drops or equal values appear at once and also end a running animation there; a rise of
+    /// exactly 1 also skips the animation.
     /// </summary>
     public void SetScore(long score) {
 		
 		long diff = score - lastScore;
         
-		// A running animation keeps counting up to the older target, then snaps lastScore back to
-		// it at the end.
+		// A running animation gets this value as its target too, so it stops here.
 		if(diff <= 0) {
 			sb.Length = 0;
 			sb.AppendFormat("Score : {0}", score.ToString(DMDataManager.Instance.numFormatInfo));
 			scoreLabel.text = sb.ToString();
-			lastScore = score;
+			lastScore = aniTargetScore = score;
 			return;
 		}
 		

@@ -25,7 +25,8 @@ public class UIResultQuitBtn : MonoBehaviour {
 			lastScore = 0;
 		}
 		currScoreLabel.text = lastScore.ToString();
-		// isLifeAnimating is never set true here, so every Show starts another counter.
+		// Only one counter runs; a running one picks up the new target because it reads the field
+		// each step.
 		if(!isLifeAnimating) {
 			StartCoroutine(EnumNumberAnimation());
 		}
@@ -37,6 +38,7 @@ public class UIResultQuitBtn : MonoBehaviour {
 	/// about 100 ticks, roughly 5 s.
 	/// </summary>
 	IEnumerator EnumNumberAnimation() {
+		isLifeAnimating = true;
 		
 		yield return new WaitForSeconds(0.3f);
 		

@@ -38,10 +38,12 @@ public class UIResumeCountLabel : MonoBehaviour {
 	
 	public void Init() {
 		// These near-instant tweens cut short any running animation and leave the digit centred,
-		// at zero scale and invisible.
+		// at zero scale and invisible. The finish calls still queued on the alpha tween are
+		// dropped, so the cut-short countdown does not go on to the next digit.
 		_tweenPos = TweenPosition.Begin( _gameObject, 0.01f, Vector3.zero );
 		_tweenScale = TweenScale.Begin( _gameObject, 0.01f, Vector3.zero );
 		_tweenAlpha = TweenAlpha.Begin( _gameObject, 0.01f, 0.0f );
+		_tweenAlpha.onFinished.Clear();
 	}
 	
 	public void Show() {

@@ -55,6 +55,8 @@ namespace Game.Tests
             using (var g = new GameDriver())
             {
                 Assert.Null(DMGameManager.Instance.GetComponent<DMTutorialPlayManager>());
+                WaitForHomeUi(g);
+                Assert.False(DM3DContainer.Instance.isPlayObjCreateFinished, "home waits for its own cubes only");
                 g.Wait(2);
                 Assert.Equal(DMGameSceneState.Home, DMGameManager.Instance.gameSceneState);
                 // 8 cores, 2 GB, shader level 50, quality level 5: the top quality and its limits.
@@ -88,6 +90,16 @@ namespace Game.Tests
                 Assert.DoesNotContain(cube, FallingCubes());
                 g.Wait(1.5f); // after the pop's clip the cube is back in the pool, at its start
                 Assert.Equal(0f, cube.transform.localPosition.magnitude);
+
+                // A cube popped just before play is taken back by the turn to play and not pooled twice.
+                g.WaitUntil(() => FallingCubes().Length > 0, 5, "a falling cube");
+                g.Press(Session.PathOf(FallingCubes()[0].transform.Find("Falling Tap Collider").gameObject));
+                g.Click(Home + "Play Btn");
+                g.Wait(2);
+                var pool = (System.Collections.Generic.List<FallingObject>)typeof(HomeFallingObjectContainer)
+                    .GetField("_lUnusedNormalCube", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .GetValue(DM3DContainer.Instance.homeFallingObjContainer);
+                Assert.Equal(pool.Count, pool.Distinct().Count());
             }
         }
 
@@ -195,8 +207,8 @@ namespace Game.Tests
                 Assert.Null(GameDriver.Find("UI Root/Camera").transform.Find("Grade Reward Panel(Clone)"));
                 g.Click(Home + "Play Btn");
                 g.WaitUntil(() => UIResultContainer.Instance.isShown, 60, "the defeat");
-                g.WaitUntil(() => DMDataManager.Instance.isReadyGradeReward, 320, "the grade reward delay");
-                Assert.True(Time.time >= 300f, "a Bronze player waits 5 minutes, not " + Time.time);
+                g.WaitUntil(() => DMDataManager.Instance.isReadyGradeReward, 500, "the grade reward delay");
+                Assert.True(Time.time >= 480f, "a Bronze 1 player waits 8 minutes, not " + Time.time);
                 g.Click(Cam + "Result Container/Give Up Btn");
                 g.WaitUntil(() => DMGameManager.Instance.gameSceneState == DMGameSceneState.Home, 5, "home");
 
@@ -205,6 +217,8 @@ namespace Game.Tests
                 Assert.Equal(0f, Time.timeScale);
                 Assert.Equal("+ 1", Text(Popup + "/Amount"));
                 g.Click(Popup);
+                Assert.Equal(4, LifeCount);
+                g.Click(Popup); // a second tap during the fade-out
                 Assert.Equal(4, LifeCount);
                 Assert.Equal(1f, Time.timeScale);
                 Assert.False(DMDataManager.Instance.isReadyGradeReward);

@@ -360,6 +360,14 @@ namespace Game.Tests
                 g.Do("key escape");
                 Assert.True(UIPausePanel.Instance.isShown, "the back key pauses");
                 Assert.Equal(0f, Time.timeScale);
+
+                // Paused again during the countdown: the countdown stops and play stays paused.
+                g.Click(Cam + "Pause Panel/Resume Btn");
+                g.Wait(0.5f);
+                g.Do("key escape");
+                Assert.True(UIPausePanel.Instance.isShown, "the back key pauses the countdown");
+                g.Wait(4);
+                Assert.Equal(0f, Time.timeScale);
             }
         }
 
@@ -382,6 +390,7 @@ namespace Game.Tests
                 Assert.Null(DMGameManager.Instance.GetComponent<DMTutorialPlayManager>());
                 g.WaitUntil(() => Falling().Any(), 15, "normal play");
 
+                Assert.Equal(Get<BoxCollider>(Top + "Pause Btn").size, Get<BoxCollider>(Top + "Tutorial Short Btn").size);
                 g.Click(Top + "Tutorial Short Btn");
                 g.Wait(1);
                 Assert.Equal(1f, Seen(Cam + "Tuto Short Panel/Title Label"), 2);
