@@ -2,7 +2,7 @@
 // a plain stand-in. CreateEffect makes an effect group; Atomize runs the group's effects in game time
 // on a small runner object (no particles are drawn) and calls the finish callback once every effect
 // has finished, i.e. after the longest Duration. The IAtomizerEffect interface is the game's own
-// (002_part/src/IAtomizerEffect.cs).
+// (src/IAtomizerEffect.cs).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
