@@ -75,7 +75,6 @@ public class CrackContainer : MonoBehaviour
 		UnityEngine.Object crackPref = Resources.Load("Prefab/3D/CrackTPObject");
 		
 		_stringBuilder = new StringBuilder();
-		_stringBuilder.Length = 0;
 		_stringBuilder.AppendFormat("TexturePacker/Crack{0}", DMGameManager.textureDef.ToString());
 		string crackTPAtlasPath = _stringBuilder.ToString();
 		_stringBuilder.Append("Material");

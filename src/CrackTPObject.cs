@@ -71,6 +71,6 @@ public class CrackTPObject : TPMeshTexture
 		float weight = diffPosX * diffPosX + 	// (x^2 + y^2)^1/2 보다는 계산하기 쉽도록 비교 대상을 1/2 제곱이 되지 않도록
 					   diffPosY * diffPosY;		// (X^2 + Y^2)로 만들어서 계산 시간을 단축 시킨다. 
 
-		return weight < _minSizeSquare ? true : false;
+		return weight < _minSizeSquare;
 	}
 }

@@ -77,7 +77,6 @@ public class DM3DContainer : MonoBehaviour
 		isHomeFallingObjCreateFinished = isPlayObjCreateFinished = false;
 
 		StringBuilder strBuilder = new StringBuilder();
-		strBuilder.Length = 0;
 		strBuilder.AppendFormat("TexturePacker/FallingObjHome{0}", DMGameManager.textureDef.ToString());
 		fallingObjHomeTPAtlasPath = strBuilder.ToString();
 

@@ -369,10 +369,9 @@ public class DMGameManager : MonoBehaviour
 		
 		MoreLifeBtnWidth = (int)(Screen.width * 0.25f);
 		
-		int i = 0;
 		// Centres the bottom buttons a padding's height above the screen bottom, in NGUI's centred
 		// pixel space; e.g. height 800, button 72, padding 12 gives -(364 - 12) = -352.
-		BtmBtnPosY = -( ((Screen.height - BtmBtnHeightBig) * 0.5f) - i - DefaultPadding );
+		BtmBtnPosY = -( ((Screen.height - BtmBtnHeightBig) * 0.5f) - DefaultPadding );
 	}
 	
 	private void CreateCamera()

@@ -28,7 +28,7 @@ public class DMHomeManager : MonoBehaviour
     public void Create()
     {
 		// Height over width; for example 1920/1080 gives about 1.78, which picks the 3.4 size.
-		float rate = (float)Screen.height / (float)Screen.width;
+		float rate = (float)Screen.height / Screen.width;
 		if(rate > 1.5f)
 			fallingNormalObjMaxSize = 3.4f;
 		else if(rate > 1.4f)

@@ -46,7 +46,7 @@ public class DMQualityManager : MonoBehaviour
         homeMaxFallingObjCountAtOnce = 8;
         // Taller screens get one or two more home objects at once, before the quality bonus is
         // added.
-        float screenrate = (float)Screen.height / (float)Screen.width;
+        float screenrate = (float)Screen.height / Screen.width;
         if (screenrate > 1.5f)
             homeMaxFallingObjCountAtOnce += 2;
         else if (screenrate > 1.4f)

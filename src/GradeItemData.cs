@@ -68,7 +68,7 @@ public class DMGradeItemData
             currLevel = _lastSaveLevel;
             prevLevelCondition = GetLevelCondition(_lastSaveLevel);
             nextLevelCondition = GetLevelCondition(_lastSaveLevel + 1);
-            needReward = ( (progressCount == nextLevelCondition)? true : false);
+            needReward = progressCount == nextLevelCondition;
             progressPercent = (float)(progressCount - prevLevelCondition) / (float)(nextLevelCondition - prevLevelCondition);
         }
         else {

@@ -137,13 +137,11 @@ public class HomeFallingObject : FallingObject
     public virtual void Clicked()
     {
         DM3DContainer.Instance.homeFallingObjContainer.Clicked(this.gameObject);        
-        // Calling Disable twice is harmless; it only clears the collider flag.
         tapCollider.Disable();
         audioSource.enabled = true;
         audioSource.volume = 1f;
         audioSource.clip = DMSoundManager.Instance.fallingObjBlockedAudioClip;
         audioSource.Play();
-        tapCollider.Disable();
         renderer.enabled = collider.enabled = false;
         // Velocity is zeroed only while the body is non-kinematic, then physics is switched off.
         if(!rigidbody.isKinematic) {

@@ -124,12 +124,12 @@ public class HomeFallingObjectContainer : MonoBehaviour
 
     public bool HasUnusedNormalObjects()
     {
-        return ((_lUnusedNormalCube.Count > 0) ? true : false);
+        return _lUnusedNormalCube.Count > 0;
     }
 
     public bool HasUnusedSpecialObjects()
     {
-        return ((_lUnusedSpecialCube.Count > 0) ? true : false);
+        return _lUnusedSpecialCube.Count > 0;
     }
     
     /// <summary>

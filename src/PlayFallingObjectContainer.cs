@@ -168,7 +168,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       fallingObj.fallingObjContainer = this;
       fallingObj.shapeType = FallingObjShapeType.Cube;
       fallingObj.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)fallingObjTrans.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlayNormalMat,
+      fallingObjTrans.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlayNormalMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
       _lUnusedNormalCube.Add(fallingObj);
 
@@ -181,7 +181,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       fallingObj.fallingObjContainer = this;
       fallingObj.shapeType = FallingObjShapeType.Sphere;
       fallingObj.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)fallingObjTrans.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlayNormalMat,
+      fallingObjTrans.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlayNormalMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
       _lUnusedNormalSphere.Add(fallingObj);
 
@@ -194,7 +194,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       fallingObj.fallingObjContainer = this;
       fallingObj.shapeType = FallingObjShapeType.Capsule;
       fallingObj.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)fallingObjTrans.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlayNormalMat,
+      fallingObjTrans.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlayNormalMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
       _lUnusedNormalCapsule.Add(fallingObj);
 
@@ -214,7 +214,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       fallingObj.fallingObjContainer = this;
       fallingObj.shapeType = FallingObjShapeType.Cube;
       fallingObj.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)fallingObjTrans.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlaySpecialMat,
+      fallingObjTrans.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlaySpecialMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
       _lUnusedSpecialCube.Add(fallingObj);
 
@@ -227,7 +227,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       fallingObj.fallingObjContainer = this;
       fallingObj.shapeType = FallingObjShapeType.Sphere;
       fallingObj.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)fallingObjTrans.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlaySpecialMat,
+      fallingObjTrans.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlaySpecialMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
       _lUnusedSpecialSphere.Add(fallingObj);
 
@@ -240,7 +240,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       fallingObj.fallingObjContainer = this;
       fallingObj.shapeType = FallingObjShapeType.Capsule;
       fallingObj.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)fallingObjTrans.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlaySpecialMat,
+      fallingObjTrans.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlaySpecialMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
       _lUnusedSpecialCapsule.Add(fallingObj);
 
@@ -277,7 +277,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       predictChangeCube.fallingObjContainer = this;
       predictChangeCube.shapeType = FallingObjShapeType.Cube;
       predictChangeCube.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)predictChangeCube.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlaySpecialMat,
+      predictChangeCube.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlaySpecialMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
     }
 
@@ -293,7 +293,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
       predictDirectionCube.fallingObjContainer = this;
       predictDirectionCube.shapeType = FallingObjShapeType.Cube;
       predictDirectionCube.CreateDestroyPS(objDestroyPSPref);
-      ((DMTPMeshTexture)predictDirectionCube.GetComponent<DMTPMeshTexture>()).Create(DM3DContainer.Instance.fallingPlaySpecialMat,
+      predictDirectionCube.GetComponent<DMTPMeshTexture>().Create(DM3DContainer.Instance.fallingPlaySpecialMat,
                                                                                  DM3DContainer.Instance.fallingObjPlayTPAtlasPath);
     }
 
@@ -844,8 +844,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
     {
       if (_lUsingObj[i].abilityType == FallingObjAbilityType.Normal)
       {
-        PlayFallingNormalObject tempObj = (PlayFallingNormalObject)(_lUsingObj[i]);
-        tempObj.SetDrag(currWaveNormalObjDragAdd);
+        _lUsingObj[i].SetDrag(currWaveNormalObjDragAdd);
       }
     }
 

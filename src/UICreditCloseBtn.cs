@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UICreditCloseBtn : MonoBehaviour {
 
-	public UICreditCloseBtn()
-	{
-	}
-
 	void OnClick()
 	{
 		UICreditPanel.Instance.Hide();

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UICreditMusicLicenseBtn : MonoBehaviour {
 
-	public UICreditMusicLicenseBtn()
-	{
-	}
-
 	void OnClick()
 	{
 		Application.OpenURL("http://creativecommons.org/licenses/by/3.0/");

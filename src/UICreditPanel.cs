@@ -8,10 +8,6 @@ public class UICreditPanel : MonoBehaviour {
 
 	private GameObject _gameObject;
 
-	public UICreditPanel()
-	{
-	}
-
 	#region Singleton
 	/////
 	// Singleton
@@ -64,7 +60,7 @@ public class UICreditPanel : MonoBehaviour {
 		int lineWidth = (int)((Screen.width) * 0.9f);
 		// Divider thickness grows with texture definition: 1, 2 or 4 px for SD, HD and anything
 		// else.
-		int lineSize = ((int)(DMGameManager.textureDef == TextureDefinition.SD ? 1 : DMGameManager.textureDef == TextureDefinition.HD ? 2 : 4));
+		int lineSize = DMGameManager.textureDef == TextureDefinition.SD ? 1 : DMGameManager.textureDef == TextureDefinition.HD ? 2 : 4;
 		// Rows stack downward from the top edge; each Y is the previous Y minus half of both
 		// heights plus padding.
 		float closeBtnPosY = (Screen.height - closeBtnSize) * 0.5f - padding;
@@ -171,7 +167,7 @@ public class UICreditPanel : MonoBehaviour {
 	public void Hide()
 	{
 		DMGameManager.Instance.Resume(false);
-		TweenAlpha ta = TweenAlpha.Begin(_gameObject, 0.3f, 0f);
+		TweenAlpha.Begin(_gameObject, 0.3f, 0f);
 		isShown = false;
 	}
 }

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UICreditScrollPanel : MonoBehaviour {
 
-	public UICreditScrollPanel()
-	{
-	}
-
 	public void Create(int height, int fontSize)
 	{
 		// UIPanel과 Transform

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UIDMONGSFacebookPageBtn : MonoBehaviour {
 
-	public UIDMONGSFacebookPageBtn()
-	{
-	}
-
 	void OnClick()
 	{
 		Application.OpenURL("https://www.facebook.com/dmongslab");

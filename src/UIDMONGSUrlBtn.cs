@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UIDMONGSUrlBtn : MonoBehaviour {
 
-	public UIDMONGSUrlBtn()
-	{
-	}
-
 	void OnClick()
 	{
 		Application.OpenURL("http://www.zalnovex.example");

@@ -68,7 +68,7 @@ public class UIGeneralMoreLifeBtn : UIAppearAniParentBtn
 		_lifeCountHUD = _transHUD.GetComponent<HUDText>();
 		
 		// 아이콘에 비례한 넓이
-		int _restoreWidth = (int)( _labelHeight * ( (float)_lifeIconSpriteData.width / (float)_lifeIconSpriteData.height ) );
+		int _restoreWidth = (int)( _labelHeight * ( (float)_lifeIconSpriteData.width / _lifeIconSpriteData.height ) );
 		
 		// 사이즈 설정
 		_widMoreLifeBtn.width = _bgSprite.width = width;

@@ -146,19 +146,19 @@ public class UIGradeAchieveItem : MonoBehaviour {
 		
 		// Life count is right-aligned inside the button, with icon, divider and exp label placed
 		// leftward from it.
-		t10_lifeCount.localPosition = new Vector3((float)rewardBtnWidth * 0.5f - lifeCountWidth - padding, 0, 0);
+		t10_lifeCount.localPosition = new Vector3(rewardBtnWidth * 0.5f - lifeCountWidth - padding, 0, 0);
 		
 		UISpriteData tempUISpriteData = lifeIconSprite.GetAtlasSprite();
 		lifeIconSprite.height = fontSizeNormal;
-		lifeIconSprite.width = (int)((float)fontSizeNormal * (float)tempUISpriteData.width / tempUISpriteData.height);
+		lifeIconSprite.width = (int)(fontSizeNormal * (float)tempUISpriteData.width / tempUISpriteData.height);
 		
-		t09_lifeIcon.localPosition = new Vector3(t10_lifeCount.localPosition.x - (float)padding * 0.5f, 0, 0);
+		t09_lifeIcon.localPosition = new Vector3(t10_lifeCount.localPosition.x - padding * 0.5f, 0, 0);
 		
 		// Exp label takes whatever width remains after count, icon and four and a half paddings.
-		expLabel.width = (int)(rewardBtnWidth - lifeCountWidth - lifeIconSprite.width - (float)padding * 4.5f);
+		expLabel.width = (int)(rewardBtnWidth - lifeCountWidth - lifeIconSprite.width - padding * 4.5f);
 		expLabel.fontSize = expLabel.height = fontSizeNormal;
 		
-		t08_exp.localPosition = new Vector3(-((float)(rewardBtnWidth - expLabel.width) * 0.5f - (float)padding), 0, 0);
+		t08_exp.localPosition = new Vector3(-((rewardBtnWidth - expLabel.width) * 0.5f - padding), 0, 0);
 		
 		uiWidget = t11_lineVertical.GetComponent<UISprite>();
 		uiWidget.width = 2;
@@ -167,7 +167,7 @@ public class UIGradeAchieveItem : MonoBehaviour {
 		t11_lineVertical.localPosition = new Vector3(t09_lifeIcon.localPosition.x - lifeIconSprite.width - padding, 0, 0);
 		
 		// 99.
-		t99_line.localPosition = new Vector3(0, -(float)(itemHeight * 0.5f - itemPaddingVer), 0);
+		t99_line.localPosition = new Vector3(0, -(itemHeight * 0.5f - itemPaddingVer), 0);
 		
 		uiWidget = t99_line.GetComponent<UISprite>();
 		uiWidget.width = itemWidth;
@@ -225,7 +225,7 @@ public class UIGradeAchieveItem : MonoBehaviour {
 		this.titleLabel.text = Localization.Get(this.itemData.localTitleKey);
 		this.descLabel.text = Localization.Get(this.itemData.localDescKey);
 		// progressPercent is a 0..1 fraction; 0.5 on a 300 px bar gives 150 px.
-		this.progressBarFgSprite.width = (int)((float)this.progressBarBgSprite.width * this.itemData.progressPercent);
+		this.progressBarFgSprite.width = (int)(this.progressBarBgSprite.width * this.itemData.progressPercent);
 		this.progressLabel.text = this.itemData.progressCount.ToString();
 		this.prevLevelConditionLabel.text = this.itemData.prevLevelCondition.ToString();
 		this.nextLevelConditionLabel.text = this.itemData.nextLevelCondition.ToString();

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UIGradeInfoPanel : MonoBehaviour {
 
-	public UIGradeInfoPanel()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 	

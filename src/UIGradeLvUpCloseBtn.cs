@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UIGradeLvUpCloseBtn : MonoBehaviour {
 
-	public UIGradeLvUpCloseBtn()
-	{
-	}
-
 	void OnClick()
 	{
 		UIGradeLvUpPanel.Instance.Hide();

@@ -9,10 +9,6 @@ public class UIGradeLvUpPanel : MonoBehaviour {
 	private UISprite gradeIconSprite;
 	private GameObject iconHaloGameObj;
 
-	public UIGradeLvUpPanel()
-	{
-	}
-
 	#region Singleton
 	/////
 	// Singleton
@@ -140,8 +136,8 @@ public class UIGradeLvUpPanel : MonoBehaviour {
 	/// </summary>
 	public void Hide()
 	{
-		TweenAlpha ta = TweenAlpha.Begin(this.gameObject, 0.3f, 0f);
+		TweenAlpha.Begin(this.gameObject, 0.3f, 0f);
 		// Short tween replaces the pulsing halo tween.
-		ta = TweenAlpha.Begin(this.iconHaloGameObj, 0.01f, 1);
+		TweenAlpha.Begin(this.iconHaloGameObj, 0.01f, 1);
 	}
 }

@@ -122,7 +122,7 @@ public class UIGradePanel : MonoBehaviour
 		// Three tabs share the width left after four paddings and two side borders, each border at
 		// least one padding.
 		int tabBtnWidth = (Screen.width - padding * 4 - (bgSpriteData.borderLeft > padding ? bgSpriteData.borderLeft : padding) * 2) / 3;
-		int tabBtnHeight = (int)(fontSizeNormalMore * 2);
+		int tabBtnHeight = fontSizeNormalMore * 2;
 		// The list area takes the height left after the tab row, the taller of icon and close
 		// button, and three paddings.
 		int dragBgHeight = Screen.height - tabBtnHeight - (gradeIconSize > closeBtnSize ? gradeIconSize : closeBtnSize) - padding * 3;
@@ -306,13 +306,11 @@ public class UIGradePanel : MonoBehaviour
 
 	public void SetExp()
 	{
-		UISprite gradeTopSprite = gradeIconSprite;
-
 		// Keeps the home top bar icon in step with the panel icon after the rank changes.
 		string tmpGradeSpriteName = "grade_" + DMDataGradeManager.Instance.gradeSumType.ToString().ToLower() + "_" + DMDataGradeManager.Instance.gradeSumLevel;
 
 		UIHomeContainer.Instance.topContainer.gradeIconSprite.spriteName = tmpGradeSpriteName;
-		gradeTopSprite.spriteName = tmpGradeSpriteName;
+		gradeIconSprite.spriteName = tmpGradeSpriteName;
 
 		// Resetting Length reuses the builder without allocating a new one.
 		sb.Length = 0;

@@ -10,10 +10,6 @@ public class UIGradeRewardPanel : MonoBehaviour {
 	private int rewardLifeCount = 0;
 	private bool isHiding = false;
 
-	public UIGradeRewardPanel()
-	{
-	}
-
 	/// <summary>
 	/// Sizes everything from Screen.width, so it must run after the panel is instantiated and
 	/// before it is visible; it ends by pausing the game.
@@ -168,7 +164,7 @@ public class UIGradeRewardPanel : MonoBehaviour {
 		EventDelegate.Add(ta.onFinished, FinishAlphaHideAnimation, true);
 
 		// A very short tween overrides the pulsing halo tween.
-		ta = TweenAlpha.Begin(this.iconHaloGameObj, 0.01f, 1);
+		TweenAlpha.Begin(this.iconHaloGameObj, 0.01f, 1);
 
 		DMDataManager.Instance.ResetGradeRewardTime();
 		DMDataGradeManager.Instance.AddRewardLife(this.rewardLifeCount);

@@ -17,7 +17,6 @@ public class UIHomePointFreeLiveContainer : MonoBehaviour
 		int padding = DMGameManager.DefaultPadding;
 		int topContainerHeightBig = DMGameManager.TopContainerHeightBig;
 
-		sprite = GetComponent<UISprite>();
 		UISpriteData spriteData = sprite.GetAtlasSprite();
 		int iconSize = (int)(topContainerHeightBig * 0.5F);
 		sprite.width = iconSize;

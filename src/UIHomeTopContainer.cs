@@ -17,7 +17,7 @@ public class UIHomeTopContainer : MonoBehaviour
 		private set;
 	}
 	
-	private UnityEngine.GameObject gradeRewardNoticeObj;
+	private GameObject gradeRewardNoticeObj;
 	
 	public bool hasGradeReward
 	{
@@ -38,11 +38,6 @@ public class UIHomeTopContainer : MonoBehaviour
 		gradeIconSprite = childTrans.GetComponent<UISprite>();
 		childTrans = childTrans.Find("Reward Notice");
 		gradeRewardNoticeObj = childTrans.gameObject;
-
-		childTrans = trans.Find("Achievement Btn");
-		childTrans = trans.Find("Post Btn");
-		childTrans = trans.Find("Leaderboard Btn");
-		childTrans = trans.Find("Credit Btn");
 
 		pointFreeLifeContainer = trans.Find("Point Free Life").GetComponent<UIHomePointFreeLiveContainer>();
 

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UIIncompetechUrlBtn : MonoBehaviour {
 
-	public UIIncompetechUrlBtn()
-	{
-	}
-
 	void OnClick()
 	{
 		Application.OpenURL("http://www.incompetech.com");

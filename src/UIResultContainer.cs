@@ -94,7 +94,7 @@ public class UIResultContainer : MonoBehaviour {
 		Transform tIcon = tContinue.Find("Icon");
 		UISprite sprIcon = tIcon.GetComponent<UISprite>();
         UISpriteData iconData = sprIcon.GetAtlasSprite();
-		int sprIconWidth = (int)(labelHeight * ((float)iconData.width / (float)iconData.height));
+		int sprIconWidth = (int)(labelHeight * ((float)iconData.width / iconData.height));
 		sprIcon.width = sprIconWidth;
 		sprIcon.height = labelHeight;
 		tIcon.localPosition = new Vector3(-paddingScrn, btmLabelsPosY, 0);
