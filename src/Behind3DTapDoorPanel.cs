@@ -33,19 +33,19 @@ public class Behind3DTapDoorPanel : MonoBehaviour
         _panel.alpha = 0f;
 
         GameObject gameObject = base.gameObject;
-        _arrTapBtn = new Behind3DTapDoorBtn[5];
+        _arrTapBtn = new Behind3DTapDoorBtn[DMPlayManager.GateCount];
 
         Transform trans;
         // Five equal gates across the screen width. The integer division truncates, so with a
         // width of 1080 each gate is 216 pixels.
-        float defaultWidth = Screen.width / 5;
+        float defaultWidth = Screen.width / DMPlayManager.GateCount;
         // NGUI positions are centre-based, so the first gate's centre sits half a gate in from the
         // left edge: -(1080-216)/2 = -432.
         float defaultPosX = -(Screen.width - defaultWidth) * 0.5f;
         UIWidget widget;
         Behind3DTapDoorBtn btn;
         GameObject btnPref = Resources.Load("Prefab/UI/Behind3DTapDoorBtn") as GameObject;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < DMPlayManager.GateCount; i++)
         {
             trans = NGUITools.AddChild(gameObject, btnPref).transform;
 

@@ -9,7 +9,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class DMDataGradeManager : MonoBehaviour
 {
     /// <summary>
-    /// Each grade has three levels, which is why grade indexes are multiplied by 3 throughout.
+    /// Each grade has three levels, which is why grade indexes are multiplied by it throughout.
     /// </summary>
     public const int MaxLevelPerGrade = 3;
 
@@ -196,7 +196,7 @@ public class DMDataGradeManager : MonoBehaviour
         {
             // The first threshold of a grade sits at grade × 3; the loop stops at the first grade
             // whose start is not yet reached.
-            conditionIndex = (int)gradeItemType * 3;
+            conditionIndex = (int)gradeItemType * MaxLevelPerGrade;
 
             if (expSum >= arrGradeCondition[conditionIndex])
             {
@@ -205,11 +205,11 @@ public class DMDataGradeManager : MonoBehaviour
 
             gradeSumType = gradeItemType - 1;
 
-            conditionIndex = (int)gradeSumType * 3 + 1;
+            conditionIndex = (int)gradeSumType * MaxLevelPerGrade + 1;
             gradeSumLevel = 1;
             // The loop walks the three levels within the grade, stopping at the first threshold
             // still above expSum.
-            while (gradeSumLevel <= 3)
+            while (gradeSumLevel <= MaxLevelPerGrade)
             {
                 if (expSum >= arrGradeCondition[conditionIndex])
                 {
@@ -217,7 +217,7 @@ public class DMDataGradeManager : MonoBehaviour
                 }
                 else
                 {
-                    gradeRewardDelay = (5 + ((int)gradeSumType * 3 + gradeSumLevel) * 3)* 60;
+                    gradeRewardDelay = (5 + ((int)gradeSumType * MaxLevelPerGrade + gradeSumLevel) * 3)* 60;
                     lackExpForNextGrade = arrGradeCondition[conditionIndex] - expSum;
                     // The fraction of the current step still missing; for example, 300 missing
                     // between 500 and 1000 gives 0.6.
@@ -303,6 +303,6 @@ public class DMDataGradeManager : MonoBehaviour
 
         gradeRewardPanelObj = NGUITools.AddChild(DMGameManager.Instance.uiCameraMainTrans.gameObject, Resources.Load("Prefab/UI/Grade Reward Panel") as GameObject);
         // The last argument is the absolute level index, grade × 3 + level.
-        gradeRewardPanelObj.GetComponent<UIGradeRewardPanel>().Create(gradeSumType, gradeSumLevel, (int)gradeSumType * 3 + gradeSumLevel);
+        gradeRewardPanelObj.GetComponent<UIGradeRewardPanel>().Create(gradeSumType, gradeSumLevel, (int)gradeSumType * MaxLevelPerGrade + gradeSumLevel);
     }
 }

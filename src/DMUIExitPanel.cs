@@ -130,7 +130,7 @@ public class DMUIExitPanel : MonoBehaviour
 		DMGameManager.Instance.Pause();
 
 		SetEnableColliders(true);
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 1f);
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f);
 		ta.ignoreTimeScale = true;
 	}
 
@@ -146,7 +146,7 @@ public class DMUIExitPanel : MonoBehaviour
 		isShown = false;
 
 		SetEnableColliders(false);
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 0f);
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 0f);
 		ta.ignoreTimeScale = true;
 
 		DMGameManager.Instance.Resume(false);

@@ -82,7 +82,7 @@ public class FallingObject : MonoBehaviour
 		transform.localEulerAngles = new Vector3(value, value, value);
 		
 		// Larger objects spawn closer to the centre. For example, size 2 gives x within ±4.
-		value = 5.0f - size * 0.5f;
+		value = DMGameManager.ScreenHalfWidthIn3D - size * 0.5f;
 		transform.localPosition = new Vector3(UnityEngine.Random.Range(-value, value), 0, 0);
 		
 		value = UnityEngine.Random.Range(-10, 10);

@@ -12,12 +12,12 @@ public class PlayBlockContainer : MonoBehaviour
     {
         _transfrom = transform;
         // Each gate has two stacked blocks, placed 0.6 apart starting at y = -0.1.
-        _arrBlock = new PlayBlock[2];
+        _arrBlock = new PlayBlock[DMPlayManager.BlockCountPerContainer];
 
         Vector3 vec3Pos = new Vector3(0f, -0.1f, 0f);
-        Vector3 vec3Scale = new Vector3(1f, 0.2f, 1f);
+        Vector3 vec3Scale = new Vector3(1f, DMPlayManager.BlockHeight, 1f);
 
-        for(int i = 0; i < 2; ++i)
+        for(int i = 0; i < DMPlayManager.BlockCountPerContainer; ++i)
         {
             Transform blockTrans = (Instantiate(doorPref) as GameObject).transform;
             blockTrans.parent = _transfrom;
@@ -48,7 +48,7 @@ public class PlayBlockContainer : MonoBehaviour
     /// </summary>
     public bool TurnOn()
     {                
-        if(turnOnDoorCount == 2) 
+        if(turnOnDoorCount == DMPlayManager.BlockCountPerContainer) 
         {
             return false;
         }

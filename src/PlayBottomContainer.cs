@@ -5,7 +5,7 @@ public class PlayBottomContainer : MonoBehaviour
     private void Start()
     {
         Transform _transform = transform;
-        float startPos = 5f;
+        float startPos = DMGameManager.ScreenHalfWidthIn3D;
         float blockOffset = 0.5f;
         float blockWitdh = DMPlayManager.BlockWidth;
         float blockCheckerScaleY = 2f;
@@ -26,7 +26,7 @@ public class PlayBottomContainer : MonoBehaviour
         float posX = startPos - ((blockWitdh + blockOffset) * 0.5f);        
         // Five gates are created, one per arrBlockContainer slot, and each gets its own fail
         // checker.
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < DMPlayManager.GateCount; ++i)
         {
             blockContainerTrans = (Instantiate(blockContainerPref) as GameObject).transform;
             blockContainerTrans.parent = _transform;

@@ -85,7 +85,7 @@ public class PlayFallingObject : FallingObject
     }
     private IEnumerator EnumFinishDestroyEffect()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(PlayFallingObjectContainer.DestroyEffectDuration);
         FinishDestroyEffect();
         yield return null;
     }
@@ -106,7 +106,7 @@ public class PlayFallingObject : FallingObject
     {
         float magnitude = collision.relativeVelocity.magnitude;
 
-        if (collision.gameObject.tag == "Obstacle")
+        if (collision.gameObject.tag == DMGameManager.TagObstacle)
         {
             PlayObstacleObject obstacleObject = collision.gameObject.GetComponent<PlayObstacleObject>();
             if (obstacleObject == null)
@@ -164,7 +164,7 @@ public class PlayFallingObject : FallingObject
         }
 
         // Particle
-        if (magnitude > 0.5f)
+        if (magnitude > DM3DContainer.MinMagnitudePlayCollisionPS)
         {            
             if (collision.contacts.Length > 0)
             {

@@ -73,11 +73,11 @@ public class PlayFallingObjectContainer : MonoBehaviour
     _transform = transform;
 
     // Capacity matches the limit of 15 shapes in use that Shoot enforces.
-    _lUsingObj = new List<PlayFallingObject>(15);
+    _lUsingObj = new List<PlayFallingObject>(DMPlayManager.MaxFallingObjCountAtOnce);
 
-    _lUnusedNormalCube = new List<PlayFallingObject>(6);
-    _lUnusedNormalSphere = new List<PlayFallingObject>(6);
-    _lUnusedNormalCapsule = new List<PlayFallingObject>(6);
+    _lUnusedNormalCube = new List<PlayFallingObject>(DMPlayManager.MaxFallingObjCountPerShape);
+    _lUnusedNormalSphere = new List<PlayFallingObject>(DMPlayManager.MaxFallingObjCountPerShape);
+    _lUnusedNormalCapsule = new List<PlayFallingObject>(DMPlayManager.MaxFallingObjCountPerShape);
     _lUnusedSpecialCube = new List<PlayFallingObject>(SpecialCountPerShape);
     _lUnusedSpecialSphere = new List<PlayFallingObject>(SpecialCountPerShape);
     _lUnusedSpecialCapsule = new List<PlayFallingObject>(SpecialCountPerShape);
@@ -157,7 +157,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
     PlayFallingObject fallingObj;
 
     // 일반 Object
-    for (int i = 0; i < 6; i++)
+    for (int i = 0; i < DMPlayManager.MaxFallingObjCountPerShape; i++)
     {
       // 정육면체
       fallingObjTrans = ((GameObject)Instantiate(fallingNormalCubePref)).transform;
@@ -542,7 +542,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
   public bool Shoot(int waveIndex, FallingObjAbilityType abilityType)
   {
     // 현재 최대값과 동일한 갯수가 만들어져 있다면, 더 이상 쏘지 못하게 한다.
-    if (_lUsingObj.Count >= 15)
+    if (_lUsingObj.Count >= DMPlayManager.MaxFallingObjCountAtOnce)
     {
       return false;
     }

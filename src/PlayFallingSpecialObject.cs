@@ -208,7 +208,7 @@ public class PlayFallingSpecialObject : PlayFallingObject
 		case FallingObjAbilityType.PredictDirection:
 			// A predict round that succeeds is worth 100 points, the same number that the
 			// PredictDirection object shows on Blocked.
-			DMDataManager.Instance.AddCurrScore (100);
+			DMDataManager.Instance.AddCurrScore (DMPlayManager.PredictWinScoreAmount);
         break;
 
         default:
@@ -230,8 +230,8 @@ public class PlayFallingSpecialObject : PlayFallingObject
         switch (abilityType)
         {
         case FallingObjAbilityType.ScoreBomb:
-            DMDataManager.Instance.AddCurrScore (10);
-            UIPlaySpecialObjInfoContainer.Instance.ShowScoreAdding (transform, 10);
+            DMDataManager.Instance.AddCurrScore (DMPlayManager.ScoreBombAmount);
+            UIPlaySpecialObjInfoContainer.Instance.ShowScoreAdding (transform, DMPlayManager.ScoreBombAmount);
             fallingObjContainer.DoSpecialScoreBomb ();
             DMDataGradeManager.Instance.gradePlayManager.AddProgressCountScoreBombPop ();
 

@@ -122,7 +122,7 @@ public class PlayFallingSpecialPredictDirectionObject : PlayFallingSpecialAtlasO
 		if (!base.Blocked ())
 			return false;
 
-		UIPlaySpecialObjInfoContainer.Instance.ShowScoreAdding (transform, 100);
+		UIPlaySpecialObjInfoContainer.Instance.ShowScoreAdding (transform, DMPlayManager.PredictWinScoreAmount);
 
 		DMPlayManager.Instance.WinPredictMode ();
 

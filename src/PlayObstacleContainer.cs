@@ -59,7 +59,7 @@ public class PlayObstacleContainer : MonoBehaviour
     void CreateArrange()
     {
         float viewHeight = DMGameManager.screenHeightIn3D;
-        float viewWidth = 10f;
+        float viewWidth = DMGameManager.ScreenWidthIn3D;
 
         float CameraPosZ = 3;
         
@@ -81,9 +81,9 @@ public class PlayObstacleContainer : MonoBehaviour
         // leaves maxObsRowIndex at -1 and an empty layout.
         int rowCount = (int)(occupyHeight / distObsVer);
 
-        if (rowCount > 5)
+        if (rowCount > MaxRowCount)
         {
-            rowCount = 5;
+            rowCount = MaxRowCount;
         }
         maxObsRowIndex = rowCount - 1;
 
@@ -95,7 +95,7 @@ public class PlayObstacleContainer : MonoBehaviour
 
         // With the full 5 rows, one slot per row is kept free, so 22 - 5 = 17 obstacles at most.
         // Smaller layouts may fill every slot.
-        if (maxObsRowIndex + 1 == 5)
+        if (maxObsRowIndex + 1 == MaxRowCount)
         {
             MaxObsCount = _allObstaclePosCount - rowCount;
         }
@@ -119,12 +119,12 @@ public class PlayObstacleContainer : MonoBehaviour
         {
             if (i % 2 == 0)
             {
-                colCount = 4;
+                colCount = MaxColCount - 1;
                 posX = defaultPosX;
             }
             else
             {
-                colCount = 5;
+                colCount = MaxColCount;
                 posX = posX1;
             }
 
@@ -522,7 +522,7 @@ public class PlayObstacleContainer : MonoBehaviour
         {
             showObsCount = DMLevelManager.Instance.GetPlayNextObstacleObjCount(curWaveIndex);
         }
-        else if (maxObsRowIndex + 1 == 5)
+        else if (maxObsRowIndex + 1 == MaxRowCount)
         {
             showObsCount = (int)(MaxObsCount * 0.85f);
         }
@@ -631,7 +631,7 @@ public class PlayObstacleContainer : MonoBehaviour
             arrange = obsObj.obsArrange;
             // col runs from 0 to colCount-1, so the arrange.col == colCount branch below is never
             // taken. The last slot goes through the general branch.
-            colCount = arrange.row % 2 == 0 ? 4 : 5;
+            colCount = arrange.row % 2 == 0 ? MaxColCount - 1 : MaxColCount;
 
             if (arrange.col == 0)
             {

@@ -43,7 +43,7 @@ public class PlayObstacleDepthCollisionChecker : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Only objects tagged "Falling" trigger the depth reaction.
-        if (other.tag == "Falling")
+        if (other.tag == PlayFallingObject.TagFalling)
         {
             _obsObj.DepthCollided();
         }

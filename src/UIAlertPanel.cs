@@ -131,7 +131,7 @@ public class UIAlertPanel : MonoBehaviour {
 		bgObj.SetActive(isModal);
 		okBtnObj.SetActive(isClosable);
 
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 1f); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f); ta.ignoreTimeScale = true;
 	}
 
 	/// <summary>
@@ -149,7 +149,7 @@ public class UIAlertPanel : MonoBehaviour {
 		bgObj.SetActive(false);
 		okBtnObj.SetActive(false);
 
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, withFade ? 0.3f : 0.01f, 0f); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, withFade ? DMGameManager.UIFadeAniDurationNormal : 0.01f, 0f); ta.ignoreTimeScale = true;
 		EventDelegate.Add(ta.onFinished, FinishAlphaHideAnimation, true);
 		return true;
 	}

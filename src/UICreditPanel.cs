@@ -158,7 +158,7 @@ public class UICreditPanel : MonoBehaviour {
 	{
 		isShown = true;
 		DMGameManager.Instance.Pause();
-		TweenAlpha ta = TweenAlpha.Begin(_gameObject, 0.3f, 1); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(_gameObject, DMGameManager.UIFadeAniDurationNormal, 1); ta.ignoreTimeScale = true;
 	}
 
 	/// <summary>
@@ -167,7 +167,7 @@ public class UICreditPanel : MonoBehaviour {
 	public void Hide()
 	{
 		DMGameManager.Instance.Resume(false);
-		TweenAlpha.Begin(_gameObject, 0.3f, 0f);
+		TweenAlpha.Begin(_gameObject, DMGameManager.UIFadeAniDurationNormal, 0f);
 		isShown = false;
 	}
 }

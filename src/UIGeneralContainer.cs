@@ -88,7 +88,7 @@ public class UIGeneralContainer : MonoBehaviour {
 		// Taps are allowed again while fading in, even before the fade ends. A hide's finish call
 		// still queued on the reused tween is dropped, so it cannot reset the button shown now.
 		_tapBlockerCollider.enabled = false;
-		TweenAlpha.Begin( gameObject, 0.3f, 1f ).onFinished.Clear();
+		TweenAlpha.Begin( gameObject, DMGameManager.UIFadeAniDurationNormal, 1f ).onFinished.Clear();
 		
 		if( isPlayResult ) {
 			moreLifeBtn.ShowChildrenButtons();
@@ -99,7 +99,7 @@ public class UIGeneralContainer : MonoBehaviour {
 	{
 		// Blocks taps during the 0.3 second fade-out so the fading buttons cannot be pressed.
 		_tapBlockerCollider.enabled = true;
-		TweenAlpha tween = TweenAlpha.Begin( gameObject, 0.3f, 0f );
+		TweenAlpha tween = TweenAlpha.Begin( gameObject, DMGameManager.UIFadeAniDurationNormal, 0f );
 		// Added as one-shot, so repeated Hide calls do not pile up handlers on the tween.
 		EventDelegate.Add( tween.onFinished, FinishAlphaHideAnimation, true );
 

@@ -249,7 +249,7 @@ public class UIGeneralMoreLifeBtn : UIAppearAniParentBtn
 		int addValue = 1;
 		
 		while( _lastLifeCount < _aniTargetLife ) {
-			yield return new WaitForSeconds( 0.05f );
+			yield return new WaitForSeconds( DMGameManager.UINumberCountAniDelay );
 			_lifeOwnCountLabel.text = _lastLifeCount.ToString();
 			_lastLifeCount += addValue;
 			addValue++;
@@ -266,15 +266,15 @@ public class UIGeneralMoreLifeBtn : UIAppearAniParentBtn
 	{
         // Ping-pong pulses scale and label color for two seconds, then snaps both back and clears
         // the fields so it can be triggered again.
-        _tweenScaleBg = TweenScale.Begin( _bgObj, 0.5f, new Vector3( 1.2f, 1.2f, 1f ) );
+        _tweenScaleBg = TweenScale.Begin( _bgObj, DMGameManager.UIPinpongAniDurationNormal, new Vector3( 1.2f, 1.2f, 1f ) );
         _tweenScaleBg.style = UITweener.Style.PingPong;
 		_tweenScaleBg.from = Vector3.one;
 
-        _tweenColorCountLabel = TweenColor.Begin( _lifeOwnCountObj, 0.5f, Color.black );
+        _tweenColorCountLabel = TweenColor.Begin( _lifeOwnCountObj, DMGameManager.UIPinpongAniDurationNormal, Color.black );
         _tweenColorCountLabel.style = UITweener.Style.PingPong;
 		_tweenColorCountLabel.from = Color.white;
 		
-		yield return new WaitForSeconds( 2f );
+		yield return new WaitForSeconds( DMGameManager.UIPinpongAniStopDelayNormal );
 
         _tweenScaleBg = null;
         TweenScale.Begin( _bgObj, 0.01f, Vector3.one );

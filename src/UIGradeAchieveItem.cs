@@ -212,7 +212,7 @@ public class UIGradeAchieveItem : MonoBehaviour {
 	{
 		this.sb.Length = 0;
 		// Level 10 is treated as the cap and shows "Max".
-		if (this.itemData.currLevel == 10)
+		if (this.itemData.currLevel == DMGradeItemData.MaxLevel)
 		{
 			this.sb.Append("Max");
 		}
@@ -249,7 +249,7 @@ public class UIGradeAchieveItem : MonoBehaviour {
 		this.sb.Length = 0;
 		// Life reward shown is the next level number, capped at 10.
 		this.sb.AppendFormat("+{0}",
-		                     this.itemData.currLevel == 10 ? 10 : this.itemData.currLevel + 1);
+		                     this.itemData.currLevel == DMGradeItemData.MaxLevel ? DMGradeItemData.MaxLevel : this.itemData.currLevel + 1);
 		this.lifeCountLabel.text = this.sb.ToString();
 	}
 

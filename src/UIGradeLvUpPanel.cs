@@ -126,7 +126,7 @@ public class UIGradeLvUpPanel : MonoBehaviour {
 			"grade_" + DMDataGradeManager.Instance.gradeSumType.ToString().ToLower() + "_" + DMDataGradeManager.Instance.gradeSumLevel.ToString();
 
 		// Fade In Animation
-		TweenAlpha ta = TweenAlpha.Begin(this.gameObject, 0.3f, 1); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(this.gameObject, DMGameManager.UIFadeAniDurationNormal, 1); ta.ignoreTimeScale = true;
 		// Halo pulses between full and half alpha until Hide.
 		ta = TweenAlpha.Begin(iconHaloGameObj, 1, 1); ta.from = 1; ta.to = 0.5f; ta.ignoreTimeScale = true; ta.style = UITweener.Style.PingPong;
 	}
@@ -136,7 +136,7 @@ public class UIGradeLvUpPanel : MonoBehaviour {
 	/// </summary>
 	public void Hide()
 	{
-		TweenAlpha.Begin(this.gameObject, 0.3f, 0f);
+		TweenAlpha.Begin(this.gameObject, DMGameManager.UIFadeAniDurationNormal, 0f);
 		// Short tween replaces the pulsing halo tween.
 		TweenAlpha.Begin(this.iconHaloGameObj, 0.01f, 1);
 	}

@@ -108,11 +108,11 @@ public class UIGradePanel : MonoBehaviour
 		// The large and normal font sizes together fill the big top height minus one padding.
 		int fontSizeNormal = DMGameManager.TopContainerHeightBig - fontSizeLarge - padding;
 		
-		if (fontSizeLarge > 128)
-			fontSizeLarge = 128;
+		if (fontSizeLarge > DMGameManager.MaxFontSize)
+			fontSizeLarge = DMGameManager.MaxFontSize;
 		
-		if (fontSizeNormal > 128)
-			fontSizeNormal = 128;
+		if (fontSizeNormal > DMGameManager.MaxFontSize)
+			fontSizeNormal = DMGameManager.MaxFontSize;
 		
 		// Tab labels use the mean of the two sizes, e.g. 60 and 50 give 55.
 		int fontSizeNormalMore = (int)((fontSizeLarge + fontSizeNormal) * 0.5F);
@@ -277,7 +277,7 @@ public class UIGradePanel : MonoBehaviour
 		// Pause the game while the panel is open; Hide resumes it.
 		DMGameManager.Instance.Pause();
 		
-		TweenAlpha tween = TweenAlpha.Begin(gameObject, 0.3F, 1);
+		TweenAlpha tween = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1);
 		tween.ignoreTimeScale = true;
 		
 		SetExp();
@@ -292,7 +292,7 @@ public class UIGradePanel : MonoBehaviour
 	{
 		DMGameManager.Instance.Resume(false);
 		
-		TweenAlpha.Begin(gameObject, 0.3F, 0);
+		TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 0);
 
 		int changedLifeCount = DMDataManager.Instance.GetLifeOwnCount() - lastLifeOwnCount;
 		// Only gains are passed on; a loss or no change adds nothing.

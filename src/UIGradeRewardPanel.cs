@@ -140,7 +140,7 @@ public class UIGradeRewardPanel : MonoBehaviour {
 
 		// Fade In Animation
 		GetComponent<UIPanel>().alpha = 0;
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 1); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1); ta.ignoreTimeScale = true;
 		// Halo pulses between full and half alpha until Hide resets it.
 		ta = TweenAlpha.Begin(iconHaloGameObj, 1, 1); ta.from = 1; ta.to = 0.5f; ta.ignoreTimeScale = true; ta.style = UITweener.Style.PingPong;
 
@@ -159,7 +159,7 @@ public class UIGradeRewardPanel : MonoBehaviour {
 
 		TweenAlpha ta;
 
-		ta = TweenAlpha.Begin(this.gameObject, 0.3f, 0f);
+		ta = TweenAlpha.Begin(this.gameObject, DMGameManager.UIFadeAniDurationNormal, 0f);
 		// One-shot callback so the destroy runs a single time.
 		EventDelegate.Add(ta.onFinished, FinishAlphaHideAnimation, true);
 

@@ -109,7 +109,7 @@ public class UIHomeContainer : MonoBehaviour {
 	public void Show() {
 		isShown = true;
 		SetEnableColliders(true);
-		TweenAlpha.Begin(_gameObject, 0.3f, 1f);
+		TweenAlpha.Begin(_gameObject, DMGameManager.UIFadeAniDurationNormal, 1f);
 
 		// The top bar's fields are set in its Start, which may not have run yet.
 		if(topContainer.pointFreeLifeContainer != null && topContainer.hasGradeReward &&
@@ -124,7 +124,7 @@ public class UIHomeContainer : MonoBehaviour {
 	public void Hide() {
 		isShown = false;
 		SetEnableColliders(false);
-		TweenAlpha.Begin(_gameObject, 0.3f, 0f);
+		TweenAlpha.Begin(_gameObject, DMGameManager.UIFadeAniDurationNormal, 0f);
 	}
 
 	/// <summary>
@@ -139,7 +139,7 @@ public class UIHomeContainer : MonoBehaviour {
 		}
 		isMoreGamesShown = hasMoreGames;
 
-		TweenAlpha.Begin(_moreGamesBtnObj, 0.3f, hasMoreGames ? 1f : 0f);
+		TweenAlpha.Begin(_moreGamesBtnObj, DMGameManager.UIFadeAniDurationNormal, hasMoreGames ? 1f : 0f);
 		_moreGamesBtnCollider.enabled = hasMoreGames && isShown;
 	}
 }

@@ -33,7 +33,7 @@ public class UIHomePointFreeLiveContainer : MonoBehaviour
 		{
 			sprite.alpha = 1F;
 			
-			tweenScale = TweenScale.Begin(gameObject, 0.5F, new Vector3(1.2F, 1.2F, 1.0F));
+			tweenScale = TweenScale.Begin(gameObject, DMGameManager.UIPinpongAniDurationNormal, new Vector3(1.2F, 1.2F, 1.0F));
 			tweenScale.style = UITweener.Style.PingPong;
 			tweenScale.from = Vector3.one;
 		}

@@ -98,7 +98,7 @@ public class UIPausePanel : MonoBehaviour {
 		DMSoundManager.Instance.ReduceBGMVolume();
 
 		SetEnableColliders(true);
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 1f); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f); ta.ignoreTimeScale = true;
 	}
 
 	/// <summary>
@@ -110,7 +110,7 @@ public class UIPausePanel : MonoBehaviour {
 		isShown = false;
 
 		SetEnableColliders(false);
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 0f); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 0f); ta.ignoreTimeScale = true;
 
 		DMSoundManager.Instance.ResetMaxBGMVolume();
 		// During play this starts the 3-2-1 countdown, which calls Play at its end.

@@ -53,7 +53,7 @@ public class UIPlayContainer : MonoBehaviour {
             UINotificationContainer.Instance.notifState == DMNotificationState.Showing) {
             topContainer.DescendBecauseNotification();
         }
-        TweenAlpha.Begin(_gameObject, 0.3f, 1);
+        TweenAlpha.Begin(_gameObject, DMGameManager.UIFadeAniDurationNormal, 1);
 		
 		// show 3d tap door back panel
 		Behind3DTapDoorPanel.Instance.Show();
@@ -65,7 +65,7 @@ public class UIPlayContainer : MonoBehaviour {
     /// </summary>
     public void Hide() {
         topContainer.AscendBecauseNotification();
-        TweenAlpha.Begin(_gameObject, 0.3f, 0);
+        TweenAlpha.Begin(_gameObject, DMGameManager.UIFadeAniDurationNormal, 0);
 		
 		// hide 3d tap door back panel
 		Behind3DTapDoorPanel.Instance.Hide();

@@ -35,11 +35,11 @@ public class UIPlayPredictInfoContainer : MonoBehaviour {
 	public void Show() {
 		// Alpha is reset so every Show fades in from zero, even if a fade-out is still running.
 		wiget.alpha = 0;
-		TweenAlpha.Begin(gameObject, 0.3f, 1);
+		TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1);
 	}
 	
 	public void Hide() {
-		TweenAlpha.Begin(gameObject, 0.3f, 0);
+		TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 0);
 	}
 	
 }

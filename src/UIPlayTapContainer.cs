@@ -11,17 +11,17 @@ public class UIPlayTapContainer : MonoBehaviour {
         GameObject gameObject = base.gameObject;
 
 		// create 5 tap sprites
-		_arrTapSprite = new UISprite[5];
+		_arrTapSprite = new UISprite[DMPlayManager.GateCount];
 		Transform transform;
 		UISprite sprTap;
 		// Integer division, e.g. 1080 / 5 = 216; any remainder is left as a gap at the right edge.
-		float width = Screen.width / 5;
+		float width = Screen.width / DMPlayManager.GateCount;
 		// The first strip is centered half a strip in from the left edge, e.g. -(1080-216)/2 =
 		// -432.
 		float posX = -(Screen.width - width) * 0.5f;
 
 		GameObject refTapSprite = Resources.Load("Prefab/UI/PlayTapSprite") as GameObject;
-		for(int i = 0; i < 5; i++) {
+		for(int i = 0; i < DMPlayManager.GateCount; i++) {
 			transform = NGUITools.AddChild(gameObject, refTapSprite).transform;
 			sprTap = transform.GetComponent<UISprite>();
 			_arrTapSprite[i] = sprTap;
@@ -38,11 +38,11 @@ public class UIPlayTapContainer : MonoBehaviour {
     /// </summary>
     public void ShowTapSprite(int index) {
         _arrTapSprite[index].alpha = 1;
-        TweenAlpha.Begin(_arrTapSprite[index].gameObject, 0.3f, 0f);
+        TweenAlpha.Begin(_arrTapSprite[index].gameObject, DMGameManager.UIFadeAniDurationNormal, 0f);
     }
 	
 	public void ShowTapSpriteForTutorial(int index) {
-		TweenAlpha tweenAlpha = TweenAlpha.Begin(_arrTapSprite[index].gameObject, 0.3f, 0.25f);
+		TweenAlpha tweenAlpha = TweenAlpha.Begin(_arrTapSprite[index].gameObject, DMGameManager.UIFadeAniDurationNormal, 0.25f);
 		// The tutorial pulse ignores time scale, so it keeps running while the game is paused.
 		tweenAlpha.ignoreTimeScale = true;
 		tweenAlpha.style = UITweener.Style.PingPong;

@@ -150,7 +150,7 @@ public class UIResultContainer : MonoBehaviour {
     /// </summary>
     public void Show() {
         isShown = true;
-        TweenAlpha tweenAlphaOut = TweenAlpha.Begin(gameObject, 0.3f, 1f);
+        TweenAlpha tweenAlphaOut = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f);
         EventDelegate.Add(tweenAlphaOut.onFinished, FinishAlphaShowAnimation, true);
 		
 		bgCollider.enabled = true;
@@ -169,7 +169,7 @@ public class UIResultContainer : MonoBehaviour {
     public void FinishAlphaShowAnimation() {
         DM3DContainer.Instance.InitPlayMode();
 
-        TweenAlpha.Begin(bgGameObject, 0.3f, 0.5f);
+        TweenAlpha.Begin(bgGameObject, DMGameManager.UIFadeAniDurationNormal, 0.5f);
 
         continueBtn.EnableCollider();
         quitBtn.EnableCollider();
@@ -179,7 +179,7 @@ public class UIResultContainer : MonoBehaviour {
 
     public void Hide() {
         isShown = false;
-		TweenAlpha.Begin(gameObject, 0.3f, 0);
+		TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 0);
 		bgCollider.enabled = false;
         // Stops any "need more life" blink so it does not carry over to the next show.
         continueBtn.Init();

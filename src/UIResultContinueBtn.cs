@@ -43,11 +43,11 @@ public class UIResultContinueBtn : MonoBehaviour {
 	/// </summary>
 	IEnumerator EnumeratorNeedMoreLife() {
 
-        tweenColor = TweenColor.Begin(continueLifeCountGameObject, 0.5f, Color.black);
+        tweenColor = TweenColor.Begin(continueLifeCountGameObject, DMGameManager.UIPinpongAniDurationNormal, Color.black);
         tweenColor.style = UITweener.Style.PingPong;
         tweenColor.from = Color.white;
 
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(DMGameManager.UIPinpongAniStopDelayNormal);
 
         tweenColor = null;
         TweenColor.Begin(continueLifeCountGameObject, 0.01f, Color.white);

@@ -44,7 +44,7 @@ public class UIResultQuitBtn : MonoBehaviour {
 		
         long addValue = 1;
 		while(lastScore < aniTargetScore) {
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(DMGameManager.UINumberCountAniDelay);
 			currScoreLabel.text = lastScore.ToString();
 			lastScore += addValue;
             addValue++;

@@ -121,8 +121,8 @@ public class UIResumePanel : MonoBehaviour {
 		
 		// The font size is 20% of the screen width, capped at 128. A 480-wide screen gives 96.
 		int countLabelFontSize = (int)(Screen.width*0.2f);
-		if ( countLabelFontSize > 128 ) {
-			countLabelFontSize = 128;
+		if ( countLabelFontSize > DMGameManager.MaxFontSize ) {
+			countLabelFontSize = DMGameManager.MaxFontSize;
 		}
 		
 		_arrCountLabel = new UIResumeCountLabel[3];

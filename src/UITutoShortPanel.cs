@@ -105,7 +105,7 @@ public class UITutoShortPanel : MonoBehaviour {
 		DMGameManager.Instance.Pause();
 
 		SetEnableColliders(true);
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 1f); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f); ta.ignoreTimeScale = true;
 	}
 
 	/// <summary>
@@ -118,7 +118,7 @@ public class UITutoShortPanel : MonoBehaviour {
 		isShown = false;
 
 		SetEnableColliders(false);
-		TweenAlpha ta = TweenAlpha.Begin(gameObject, 0.3f, 0f); ta.ignoreTimeScale = true;
+		TweenAlpha ta = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 0f); ta.ignoreTimeScale = true;
 
 		DMGameManager.Instance.Resume(true);
 	}

@@ -50,8 +50,8 @@ public class UIWaveInfoContainer : MonoBehaviour {
 		// The font size follows the top bar height, capped at 128. Letter spacing is 20% of it, so
 		// 100 gives 20.
 		int numFontSize = DMGameManager.TopContainerHeightNormal;
-		if ( numFontSize > 128 ) {
-			numFontSize = 128;
+		if ( numFontSize > DMGameManager.MaxFontSize ) {
+			numFontSize = DMGameManager.MaxFontSize;
 		}
 		int spacingX = (int)(numFontSize*0.2f);
 		
@@ -75,7 +75,7 @@ public class UIWaveInfoContainer : MonoBehaviour {
 		waveTitleLabelTrans.localPosition = new Vector3( -(halfWaveInfoWidth-waveTitleWidth), waveNumPosY, 0f );
 		waveIndexLabelTrans.localPosition = new Vector3( (halfWaveInfoWidth-waveIndexLabel.width), waveNumPosY, 0f );
 	
-		tweenAlpha = TweenAlpha.Begin( gameObject, 0.3f, 1f );
+		tweenAlpha = TweenAlpha.Begin( gameObject, DMGameManager.UIFadeAniDurationNormal, 1f );
 		// Begin reuses the same TweenAlpha, so the 1.5 s delay left by an auto-hide must be
 		// cleared.
 		tweenAlpha.delay = 0;
@@ -85,13 +85,13 @@ public class UIWaveInfoContainer : MonoBehaviour {
 	}
 	
 	public void FinishAlphaShowAnimation() {
-		tweenAlpha = TweenAlpha.Begin( gameObject, 0.3f, 0f );
+		tweenAlpha = TweenAlpha.Begin( gameObject, DMGameManager.UIFadeAniDurationNormal, 0f );
 		// The banner stays fully visible for 1.5 s, then fades out over 0.3 s.
-		tweenAlpha.delay = 1.5f;
+		tweenAlpha.delay = DMPlayManager.WaveInfoShowDuration;
 	}
 	
 	public void Hide() {
-		tweenAlpha = TweenAlpha.Begin( gameObject, 0.3f, 0f );
+		tweenAlpha = TweenAlpha.Begin( gameObject, DMGameManager.UIFadeAniDurationNormal, 0f );
 		// This clears any pending auto-hide delay so the banner fades out right away.
 		tweenAlpha.delay = 0;
 	}
