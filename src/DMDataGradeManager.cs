@@ -192,18 +192,18 @@ public class DMDataGradeManager : MonoBehaviour
     {
         int conditionIndex = 0;
 
-        for (DMGradeSumType gradeItemType = DMGradeSumType.Silver; gradeItemType <= DMGradeSumType.Count; gradeItemType++)
+        for (DMGradeSumType nextGradeSumType = DMGradeSumType.Silver; nextGradeSumType <= DMGradeSumType.Count; nextGradeSumType++)
         {
             // The first threshold of a grade sits at grade × 3; the loop stops at the first grade
             // whose start is not yet reached.
-            conditionIndex = (int)gradeItemType * MaxLevelPerGrade;
+            conditionIndex = (int)nextGradeSumType * MaxLevelPerGrade;
 
             if (expSum >= arrGradeCondition[conditionIndex])
             {
                 continue;
             }
 
-            gradeSumType = gradeItemType - 1;
+            gradeSumType = nextGradeSumType - 1;
 
             conditionIndex = (int)gradeSumType * MaxLevelPerGrade + 1;
             gradeSumLevel = 1;

@@ -306,8 +306,8 @@ public class DMGameManager : MonoBehaviour
 		DMDataManager _dataManager  = transform.Find("Data").GetComponent<DMDataManager>(); 
 		_dataManager.Create();
 		
-		DMHomeManager _homeManger = GetComponent<DMHomeManager>();
-		_homeManger.Create();
+		DMHomeManager _homeManager = GetComponent<DMHomeManager>();
+		_homeManager.Create();
 		
 		DMPlayManager _playManager = GetComponent<DMPlayManager>();
 		_playManager.Create();

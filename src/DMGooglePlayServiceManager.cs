@@ -27,7 +27,7 @@ public class DMGooglePlayServiceManager : MonoBehaviour {
 			}
 			// Subscribed before loading so the result is not missed; the handler unsubscribes
 			// itself, so each success adds it once.
-			GooglePlayManager.ActionAchievementsLoaded += OnAchivmentsLoaded;
+			GooglePlayManager.ActionAchievementsLoaded += OnAchievementsLoaded;
 			GooglePlayManager.instance.LoadAchievements();
 			GooglePlayManager.instance.LoadLeaderBoards();
 		}else{
@@ -65,9 +65,9 @@ public class DMGooglePlayServiceManager : MonoBehaviour {
 
 	}
     
-	private void OnAchivmentsLoaded(GooglePlayResult result ) {
+	private void OnAchievementsLoaded(GooglePlayResult result ) {
 		
-		GooglePlayManager.ActionAchievementsLoaded -= OnAchivmentsLoaded;
+		GooglePlayManager.ActionAchievementsLoaded -= OnAchievementsLoaded;
 	}
 
 	public void ShowAchievements() {
@@ -87,75 +87,75 @@ public class DMGooglePlayServiceManager : MonoBehaviour {
 		}
 
 		// Stays null when the grade or a level outside 1 to 3 has no match.
-		string achievemntKey = null;
+		string achievementKey = null;
 
 		switch(gradeSumType){
 		case DMGradeSumType.Bronze:
 			switch(level){
 			case 1:
-				achievemntKey = "ACHIEVEMENT_BRONZE_1_ID";
+				achievementKey = "ACHIEVEMENT_BRONZE_1_ID";
 				break;
 			case 2:
-				achievemntKey = "ACHIEVEMENT_BRONZE_2_ID";
+				achievementKey = "ACHIEVEMENT_BRONZE_2_ID";
 				break;
 			case 3:
-				achievemntKey = "ACHIEVEMENT_BRONZE_3_ID";
+				achievementKey = "ACHIEVEMENT_BRONZE_3_ID";
 				break;
 			}
 			break;
 		case DMGradeSumType.Silver:
 			switch(level){
 			case 1:
-				achievemntKey = "ACHIEVEMENT_SILVER_1_ID";
+				achievementKey = "ACHIEVEMENT_SILVER_1_ID";
 				break;
 			case 2:
-				achievemntKey = "ACHIEVEMENT_SILVER_2_ID";
+				achievementKey = "ACHIEVEMENT_SILVER_2_ID";
 				break;
 			case 3:
-				achievemntKey = "ACHIEVEMENT_SILVER_3_ID";
+				achievementKey = "ACHIEVEMENT_SILVER_3_ID";
 				break;
 			}
 			break;
 		case DMGradeSumType.Gold:
 			switch(level){
 			case 1:
-				achievemntKey = "ACHIEVEMENT_GOLD_1_ID";
+				achievementKey = "ACHIEVEMENT_GOLD_1_ID";
 				break;
 			case 2:
-				achievemntKey = "ACHIEVEMENT_GOLD_2_ID";
+				achievementKey = "ACHIEVEMENT_GOLD_2_ID";
 				break;
 			case 3:
-				achievemntKey = "ACHIEVEMENT_GOLD_3_ID";
+				achievementKey = "ACHIEVEMENT_GOLD_3_ID";
 				break;
 			}
 			break;
 		case DMGradeSumType.Diamond:
 			switch(level){
 			case 1:
-				achievemntKey = "ACHIEVEMENT_DIAMOND_1_ID";
+				achievementKey = "ACHIEVEMENT_DIAMOND_1_ID";
 				break;
 			case 2:
-				achievemntKey = "ACHIEVEMENT_DIAMOND_2_ID";
+				achievementKey = "ACHIEVEMENT_DIAMOND_2_ID";
 				break;
 			case 3:
-				achievemntKey = "ACHIEVEMENT_DIAMOND_3_ID";
+				achievementKey = "ACHIEVEMENT_DIAMOND_3_ID";
 				break;
 			}
 			break;
 		}
 
 		// A grade or level with no achievement has nothing to submit.
-		if(achievemntKey == null){
+		if(achievementKey == null){
 			return;
 		}
 
 		// Steps come from the loaded achievements; one not loaded yet (before sign-in or before
 		// LoadAchievements has finished) counts as not unlocked.
-		GPAchievement loadedAchievement = GooglePlayManager.instance.GetAchievement(achievemntKey);
+		GPAchievement loadedAchievement = GooglePlayManager.instance.GetAchievement(achievementKey);
 		// Increments only while the loaded steps are 0, so an already unlocked achievement is not
 		// sent again.
 		if(loadedAchievement == null || loadedAchievement.currentSteps < 1){
-			GooglePlayManager.instance.IncrementAchievementById(achievemntKey, 1);
+			GooglePlayManager.instance.IncrementAchievementById(achievementKey, 1);
 		}
 	}
 

@@ -33,14 +33,14 @@ public class DMIAPGooglePlayManager : MonoBehaviour
 
         if (result.isSuccess) 
         {
-            AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetriveProductsFinised;
+            AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
             SA_Singleton<AndroidInAppPurchaseManager>.instance.retrieveProducDetails();
         } 
     }
 
-    void OnRetriveProductsFinised(BillingResult result) 
+    void OnRetrieveProductsFinished(BillingResult result) 
     {
-        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetriveProductsFinised;
+        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinished;
         
         if (result.isSuccess) 
         {

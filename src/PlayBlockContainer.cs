@@ -6,11 +6,11 @@ public class PlayBlockContainer : MonoBehaviour
 
     private PlayBlock[] _arrBlock;
 
-    private Transform _transfrom;
+    private Transform _transform;
     
     public void Create(UnityEngine.Object doorPref, int gateIndex)
     {
-        _transfrom = transform;
+        _transform = transform;
         // Each gate has two stacked blocks, placed 0.6 apart starting at y = -0.1.
         _arrBlock = new PlayBlock[DMPlayManager.BlockCountPerContainer];
 
@@ -20,7 +20,7 @@ public class PlayBlockContainer : MonoBehaviour
         for(int i = 0; i < DMPlayManager.BlockCountPerContainer; ++i)
         {
             Transform blockTrans = (Instantiate(doorPref) as GameObject).transform;
-            blockTrans.parent = _transfrom;
+            blockTrans.parent = _transform;
             blockTrans.localPosition = vec3Pos;
             blockTrans.localScale = vec3Scale;
             PlayBlock block = blockTrans.GetComponent<PlayBlock>();

@@ -560,7 +560,7 @@ public class PlayFallingObjectContainer : MonoBehaviour
     
     // Lets an empty pool fall through to the next shape once: Cube to Sphere, Sphere to Capsule,
     // Capsule to Cube.
-    bool isChageProgress = false;
+    bool isChangeProgress = false;
 
     switch (abilityType)
     {
@@ -575,9 +575,9 @@ public class PlayFallingObjectContainer : MonoBehaviour
             }
             else
             {
-              if (!isChageProgress)
+              if (!isChangeProgress)
               {
-                isChageProgress = true;
+                isChangeProgress = true;
                 goto case FallingObjShapeType.Sphere;
               }            
 
@@ -594,9 +594,9 @@ public class PlayFallingObjectContainer : MonoBehaviour
             }
             else
             {
-              if (!isChageProgress)
+              if (!isChangeProgress)
               {
-                isChageProgress = true;
+                isChangeProgress = true;
                 goto case FallingObjShapeType.Capsule;
               }
 
@@ -613,9 +613,9 @@ public class PlayFallingObjectContainer : MonoBehaviour
             }
             else
             {
-              if (!isChageProgress)
+              if (!isChangeProgress)
               {
-                isChageProgress = true;
+                isChangeProgress = true;
                 goto case FallingObjShapeType.Cube;
               }
 
@@ -676,9 +676,9 @@ public class PlayFallingObjectContainer : MonoBehaviour
             }
             else
             {
-              if (!isChageProgress)
+              if (!isChangeProgress)
               {
-                isChageProgress = true;
+                isChangeProgress = true;
                 goto case FallingObjShapeType.Sphere;
               }                
 
@@ -695,9 +695,9 @@ public class PlayFallingObjectContainer : MonoBehaviour
             }
             else
             {
-              if (!isChageProgress)
+              if (!isChangeProgress)
               {
-                isChageProgress = true;
+                isChangeProgress = true;
                 goto case FallingObjShapeType.Capsule;
               }
 
@@ -714,9 +714,9 @@ public class PlayFallingObjectContainer : MonoBehaviour
             }
             else
             {
-              if (!isChageProgress)
+              if (!isChangeProgress)
               {
-                isChageProgress = true;
+                isChangeProgress = true;
                 goto case FallingObjShapeType.Cube;
               }
 

@@ -85,25 +85,25 @@ public class PlayObstacleBody : MonoBehaviour
         switch (obsObj.objMeshType)
         {
         case ObstacleObjMeshType.Cube:
-            float fltObsscaleX = 0.0f, fltObsScaleY = 0.0f;
+            float fltObsScaleX = 0.0f, fltObsScaleY = 0.0f;
 
             if (obsAniType == ObstacleObjAniType.Rotate)
             {
                 // A Rotate cube is a flat bar, 75 to 100% of the max size long and 25% high, so
                 // that its rotation sweeps a wide area.
-                fltObsscaleX = UnityEngine.Random.Range (0.75f * PlayObstacleContainer.ObstacleMaxSize, PlayObstacleContainer.ObstacleMaxSize);
+                fltObsScaleX = UnityEngine.Random.Range (0.75f * PlayObstacleContainer.ObstacleMaxSize, PlayObstacleContainer.ObstacleMaxSize);
                 fltObsScaleY = 0.25f * PlayObstacleContainer.ObstacleMaxSize;
             }
             else
             {
-                fltObsscaleX = UnityEngine.Random.Range (0.25f * PlayObstacleContainer.ObstacleMaxSize, PlayObstacleContainer.ObstacleMaxSize);
+                fltObsScaleX = UnityEngine.Random.Range (0.25f * PlayObstacleContainer.ObstacleMaxSize, PlayObstacleContainer.ObstacleMaxSize);
                 fltObsScaleY = UnityEngine.Random.Range (0.25f * PlayObstacleContainer.ObstacleMaxSize, PlayObstacleContainer.ObstacleMaxSize);
             }
 
-            _transform.localScale = new Vector3 (fltObsscaleX, fltObsScaleY, fltObsDepth);
+            _transform.localScale = new Vector3 (fltObsScaleX, fltObsScaleY, fltObsDepth);
 
             // Returns the larger side, so callers can treat the obstacle as a bounding square.
-            fltReturnSize = fltObsscaleX > fltObsScaleY ? fltObsscaleX : fltObsScaleY;
+            fltReturnSize = fltObsScaleX > fltObsScaleY ? fltObsScaleX : fltObsScaleY;
 
             break;
 

@@ -357,7 +357,7 @@ public class PlayObstacleContainer : MonoBehaviour
 
         // A predict-mode request that arrives while obstacles are appearing is handled after they
         // finish, by hiding everything and showing the predict-mode layout.
-        yield return StartCoroutine("EnumSHowObs");
+        yield return StartCoroutine("EnumShowObs");
 
         // 나오는동안 predict mode 로 처리해야하는 경우
         if (needToRearrangeForPredictMode)
@@ -368,7 +368,7 @@ public class PlayObstacleContainer : MonoBehaviour
             yield return StartCoroutine("EnumHideObs");
 
             CalcShowObstacles(true);
-            yield return StartCoroutine("EnumSHowObs");
+            yield return StartCoroutine("EnumShowObs");
         }
 
         if (!readyPredictMode)
@@ -454,7 +454,7 @@ public class PlayObstacleContainer : MonoBehaviour
     /// Mirror of the hide animation: z goes from -3 to 0 and alpha from 0 to MaxAlpha. Obstacles
     /// only join _lUsingObj and leave the unused pools once the animation has finished.
     /// </summary>
-    IEnumerator EnumSHowObs()
+    IEnumerator EnumShowObs()
     {
         float aniTime = 0f;
         float aniPercent = 0f;
@@ -710,23 +710,23 @@ public class PlayObstacleContainer : MonoBehaviour
     /// Called when an appearing obstacle touches a falling object. It frees the slot and moves the
     /// obstacle away. An obstacle that is not appearing is ignored.
     /// </summary>
-    public void CannotAnimateShow(PlayObstacleObject temp)
+    public void CannotAnimateShow(PlayObstacleObject obsObj)
     {
-        int showAniObsIndex = _lShowAniObstacle.IndexOf(temp);
+        int showAniObsIndex = _lShowAniObstacle.IndexOf(obsObj);
         if (showAniObsIndex < 0)
         {
             return;
         }
 
-        _arrObstaclePos[temp.obsArrange.obsIndex].isBorrowed = false;
-        _lEmptyObsArrange.Add(temp.obsArrange);
+        _arrObstaclePos[obsObj.obsArrange.obsIndex].isBorrowed = false;
+        _lEmptyObsArrange.Add(obsObj.obsArrange);
 
-        temp.HideSelf();
+        obsObj.HideSelf();
 
         _lShowAniObstacle.RemoveAt(showAniObsIndex);
-        if (temp.aniType == ObstacleObjAniType.PosX)
+        if (obsObj.aniType == ObstacleObjAniType.PosX)
         {
-            _lPosXAniObstacle.Remove(temp);
+            _lPosXAniObstacle.Remove(obsObj);
         }
     }
 

@@ -68,12 +68,12 @@ public class UIGeneralMoreLifeBtn : UIAppearAniParentBtn
 		_lifeCountHUD = _transHUD.GetComponent<HUDText>();
 		
 		// 아이콘에 비례한 넓이
-		int _restoreWidth = (int)( _labelHeight * ( (float)_lifeIconSpriteData.width / _lifeIconSpriteData.height ) );
+		int _lifeIconWidth = (int)( _labelHeight * ( (float)_lifeIconSpriteData.width / _lifeIconSpriteData.height ) );
 		
 		// 사이즈 설정
 		_widMoreLifeBtn.width = _bgSprite.width = width;
 		_widMoreLifeBtn.height = _bgSprite.height = height;
-		_lifeIconSprite.width = _restoreWidth;
+		_lifeIconSprite.width = _lifeIconWidth;
 		_lifeIconSprite.height = _labelHeight;
 		
 		// 아이콘 위치

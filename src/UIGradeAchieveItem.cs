@@ -31,7 +31,7 @@ public class UIGradeAchieveItem : MonoBehaviour {
 	/// itemData stays null until bound.
 	/// </summary>
 	public void Create(
-		int tempScrollIndex, Vector3 tempVec3Pos,
+		int _scrollIndex, Vector3 _vec3Pos,
 		int itemWidth, int itemHeight, int itemPaddingVer,
 		int fontSizeLarge, int fontSizeNormal, int fontSizeSmall,
 		int levelWidth, float levelPosX, float levelPosY,
@@ -43,8 +43,8 @@ public class UIGradeAchieveItem : MonoBehaviour {
 		Transform tr = transform;
 
 		// data
-		scrollIndex = tempScrollIndex;
-		vec3Pos = tempVec3Pos;
+		scrollIndex = _scrollIndex;
+		vec3Pos = _vec3Pos;
 		sb = new StringBuilder();
 		itemData = null;
 
@@ -148,9 +148,9 @@ public class UIGradeAchieveItem : MonoBehaviour {
 		// leftward from it.
 		t10_lifeCount.localPosition = new Vector3(rewardBtnWidth * 0.5f - lifeCountWidth - padding, 0, 0);
 		
-		UISpriteData tempUISpriteData = lifeIconSprite.GetAtlasSprite();
+		UISpriteData lifeIconSpriteData = lifeIconSprite.GetAtlasSprite();
 		lifeIconSprite.height = fontSizeNormal;
-		lifeIconSprite.width = (int)(fontSizeNormal * (float)tempUISpriteData.width / tempUISpriteData.height);
+		lifeIconSprite.width = (int)(fontSizeNormal * (float)lifeIconSpriteData.width / lifeIconSpriteData.height);
 		
 		t09_lifeIcon.localPosition = new Vector3(t10_lifeCount.localPosition.x - padding * 0.5f, 0, 0);
 		

@@ -44,21 +44,21 @@ public class UIGradeScrollPanel : MonoBehaviour
 		int margin = (int)(fontSizeNormal * 0.2F);
 		int adjustableMarginedNormalFontSize = (fontSizeNormal + margin) * 2;
 		int normalIconSize = (int)(iconSize * 1.4F);
-		int scheduleProgessBarWidth = (int)((width - padding) * 0.5F);
-		int scheduleProgessBarHeight = fontSizeNormal * 2;
+		int scheduleProgressBarWidth = (int)((width - padding) * 0.5F);
+		int scheduleProgressBarHeight = fontSizeNormal * 2;
 		
 		int awardExpBarWidth = padding;
 		int awardItemWidth = width - padding * 2;
 		// Row height: two bar widths, a title line, two normal lines with margins, inner padding
 		// and the progress bar.
 		int itemHeight = awardExpBarWidth * 2
-			+ fontSizeLarge + adjustableMarginedNormalFontSize + localPadding + scheduleProgessBarHeight;
+			+ fontSizeLarge + adjustableMarginedNormalFontSize + localPadding + scheduleProgressBarHeight;
 		
 		float titleLabelPosX = -awardItemWidth * 0.5F;
 		float titleLabelPosY = (itemHeight - fontSizeLarge) * 0.5F;
 		float amountLabelPosY = titleLabelPosY - (fontSizeLarge + adjustableMarginedNormalFontSize) * 0.5F - localPadding;
-		float scheduleProgessBarPosX = (awardItemWidth - scheduleProgessBarWidth) * 0.5F;
-		float scheduleProgressBarPosY = amountLabelPosY - (adjustableMarginedNormalFontSize + scheduleProgessBarHeight) * 0.5F;
+		float scheduleProgressBarPosX = (awardItemWidth - scheduleProgressBarWidth) * 0.5F;
+		float scheduleProgressBarPosY = amountLabelPosY - (adjustableMarginedNormalFontSize + scheduleProgressBarHeight) * 0.5F;
 		
 		// The first row sits at the top of the clip area; each next row is one item height lower.
 		Vector3 startPos = new Vector3(0, (height - itemHeight) * 0.5F - padding, 0);
@@ -67,7 +67,7 @@ public class UIGradeScrollPanel : MonoBehaviour
 		{
 			itemScriptComp = NGUITools.AddChild(me, prefab).GetComponent<UIGradeAchieveItem>();
 			itemScriptComp.Create(i, startPos, awardItemWidth, itemHeight, awardExpBarWidth, fontSizeLarge, fontSizeNormal, iconSize, awardBtnSize, titleLabelPosX, titleLabelPosY, margin,
-				amountLabelPosY, normalIconSize, scheduleProgessBarWidth, scheduleProgessBarHeight, scheduleProgessBarPosX, scheduleProgressBarPosY);
+				amountLabelPosY, normalIconSize, scheduleProgressBarWidth, scheduleProgressBarHeight, scheduleProgressBarPosX, scheduleProgressBarPosY);
 			lAchieveItem.Add(itemScriptComp);
 			
 			startPos.y -= itemHeight;

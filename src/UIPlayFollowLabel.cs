@@ -28,11 +28,11 @@ public class UIPlayFollowLabel : MonoBehaviour {
         followTarget.target = targetTrans;
         label.alpha = 1f;
         label.text = text;
-        TweenAlpha tweenAlpah = TweenAlpha.Begin(gameObject, tweenAlphaDuration, 0f);
-        tweenAlpah.delay = tweenAlphaDelay;
+        TweenAlpha tweenAlpha = TweenAlpha.Begin(gameObject, tweenAlphaDuration, 0f);
+        tweenAlpha.delay = tweenAlphaDelay;
         // The one-shot callback hands the label back to the container once the fade ends, so a
         // reused label never keeps following a removed target.
-        EventDelegate.Add(tweenAlpah.onFinished, FinishAlphaShowAnimation, true);
+        EventDelegate.Add(tweenAlpha.onFinished, FinishAlphaShowAnimation, true);
     }
 
     public void FinishAlphaShowAnimation() {

@@ -24,7 +24,7 @@ public class UIPlaySpecialObjInfoContainer : MonoBehaviour {
 	}
 	
 	UIPlayFollowLabel[] _arrScoreBombFollowLabel;
-    int _lastScoreBombLaelIndex;
+    int _lastScoreBombLabelIndex;
 
     StringBuilder sb;
 	
@@ -73,10 +73,10 @@ public class UIPlaySpecialObjInfoContainer : MonoBehaviour {
 	public void ShowScoreAdding(Transform targetTrans, int amount) {
 		sb.Length = 0;
 		sb.AppendFormat("+ {0}", amount);
-		_arrScoreBombFollowLabel[_lastScoreBombLaelIndex].Show(targetTrans, sb.ToString());
-		_lastScoreBombLaelIndex++;
-		if(_lastScoreBombLaelIndex >= _arrScoreBombFollowLabel.Length) {
-			_lastScoreBombLaelIndex = 0;
+		_arrScoreBombFollowLabel[_lastScoreBombLabelIndex].Show(targetTrans, sb.ToString());
+		_lastScoreBombLabelIndex++;
+		if(_lastScoreBombLabelIndex >= _arrScoreBombFollowLabel.Length) {
+			_lastScoreBombLabelIndex = 0;
 		}
 	}
 }

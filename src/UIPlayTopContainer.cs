@@ -51,17 +51,17 @@ public class UIPlayTopContainer : MonoBehaviour {
 		// adjust size and position
 		int topRightPadding = DMGameManager.DefaultPadding;
 		int pauseBtnSize = DMGameManager.TopContainerHeightNormal;
-		int lableFontSize = (int)(DMGameManager.TopContainerHeightNormal * 0.8f);
+		int labelFontSize = (int)(DMGameManager.TopContainerHeightNormal * 0.8f);
         // The icon keeps its atlas aspect ratio at the label font height.
-        int tapCountIconWidth = (int)(lableFontSize * (float)tapCountIconData.width / tapCountIconData.height);
+        int tapCountIconWidth = (int)(labelFontSize * (float)tapCountIconData.width / tapCountIconData.height);
 		int tapCountLabelWidth = (int)(Screen.width * 0.45f - pauseBtnSize * 2 - tapCountIconWidth - topRightPadding * 2);
-        int tapCountHUDFontSize = (int)(lableFontSize * 0.8f);
+        int tapCountHUDFontSize = (int)(labelFontSize * 0.8f);
         int scoreLabelWidth = (int)(Screen.width * 0.65f - pauseBtnSize * 2 - topRightPadding);
 		int tapIconTapCountLabelPosX = -(int)((Screen.width - tapCountIconWidth) * 0.5f - pauseBtnSize * 2 - topRightPadding);
 		int scoreLabelPosX = (int)(Screen.width * 0.5f - pauseBtnSize * 2 - topRightPadding);
         // Drops the smaller label so its baseline sits lower, centered against the larger icon
         // line height.
-        float tapCountLabelPosY = -(lableFontSize - tapCountHUDFontSize) * 0.5f;
+        float tapCountLabelPosY = -(labelFontSize - tapCountHUDFontSize) * 0.5f;
         // Places the bar at the top edge, inset by the padding.
         vec3InitPos = new Vector3(0f, (Screen.height - pauseBtnSize) * 0.5f - topRightPadding, 0f);
 		
@@ -70,7 +70,7 @@ public class UIPlayTopContainer : MonoBehaviour {
         // tap count icon sprite
         tTapCountIcon.localPosition = new Vector3(tapIconTapCountLabelPosX, 0f, 0f);
         sprTapCountIcon.width = tapCountIconWidth;
-        sprTapCountIcon.height = lableFontSize;
+        sprTapCountIcon.height = labelFontSize;
 		
 		// tap count label
         tapCountTrans.localPosition = new Vector3(tapIconTapCountLabelPosX + tapCountIconWidth * 0.5f + topRightPadding,

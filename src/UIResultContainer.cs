@@ -150,8 +150,8 @@ public class UIResultContainer : MonoBehaviour {
     /// </summary>
     public void Show() {
         isShown = true;
-        TweenAlpha tweenAlphaOut = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f);
-        EventDelegate.Add(tweenAlphaOut.onFinished, FinishAlphaShowAnimation, true);
+        TweenAlpha tweenAlphaIn = TweenAlpha.Begin(gameObject, DMGameManager.UIFadeAniDurationNormal, 1f);
+        EventDelegate.Add(tweenAlphaIn.onFinished, FinishAlphaShowAnimation, true);
 		
 		bgCollider.enabled = true;
 		bgSprite.alpha = 1;
