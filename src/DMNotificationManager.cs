@@ -23,7 +23,6 @@ public class DMNotificationManager : MonoBehaviour
 
 	#region  Variables
 	StringBuilder _stringBuilder;
-	int _multipurposeInt;
 	#endregion
 
 	#region SystemFunction

@@ -58,8 +58,7 @@ public class UIHomeTopContainer : MonoBehaviour
 
 		childTrans = trans.Find("Grade Btn");
 		childTrans.localPosition = vec3BtnPos;
-		UISprite tmpIconSprite = childTrans.GetComponent<UISprite>();
-		tmpIconSprite.spriteName = "grade_" + DMDataGradeManager.Instance.gradeSumType.ToString().ToLower() + "_" + DMDataGradeManager.Instance.gradeSumLevel;
+		gradeIconSprite.spriteName = "grade_" + DMDataGradeManager.Instance.gradeSumType.ToString().ToLower() + "_" + DMDataGradeManager.Instance.gradeSumLevel;
 
 		DMGlobalFunctions.SetIconSize(gradeIconSprite, iconSize);
 		
